@@ -1,0 +1,15 @@
+/*
+ * Takes damage as a reptile and deals dph hot damage.
+ */
+using UnityEngine;
+
+public class NatureOfSpitter : Nature {
+	
+	public override float ProcessDamage(Damage incoming){
+		return incoming.asReptile ();
+	}
+	
+	public override Damage myDamage(){
+		return new Damage (dph, Damage.hot );
+	}
+}

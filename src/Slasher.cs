@@ -1,0 +1,7 @@
+/*
+ * A Denizen that adds nothing to what Denizen supplies.
+ */
+using UnityEngine;
+
+public class Slasher : Denizen {
+}

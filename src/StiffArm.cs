@@ -1,0 +1,7 @@
+/*
+ * A DenizenArm with no members of its own.
+ */
+using UnityEngine;
+
+public class StiffArm : DenizenArm {
+}
