@@ -341,7 +341,7 @@ public class Arena {
         leash.hooksConstant = 2f;
         var minions = new List<GameObject>();
         for (int i = 0; i < 4; i++) {
-            var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, V(0, 0.5f, 2f), heroes, monsters);
+            var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, V(0, 0.5f, 2.5f), heroes, monsters);
             Nature n = i == 0 ? m.gameObject.AddComponent<NatureOfWolf>() : i == 1 ? m.gameObject.AddComponent<NatureOfWasp>()
                 : i == 2 ? (Nature)m.gameObject.AddComponent<NatureOfBear>() : m.gameObject.AddComponent<NatureOfOrc>();
             Teeth(m, n, 1 << Beasts);
@@ -365,7 +365,7 @@ public class Arena {
     // A creature: body, skin and the Denizen settings that make it hunt within a few units.
     static T Creature<T>(string name, GameObject parent, Vector3 at, Team team, Team enemy) where T : Denizen {
         var g = Make(name, parent, at, Beasts);
-        Ball(g, 0.5f, false);
+        Ball(g, 0.8f, false);
         var d = g.AddComponent<T>();
         d.rb = Body(g, 1f, 1f, 4f);
         d.mySkin = Skin(g, 0.8f);
@@ -400,7 +400,7 @@ public class Arena {
     static void Teeth(Denizen d, Nature nature, int lm) {
         var arm = Make("Jaw", d.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         arm.myMe = d;
-        var teeth = Make("Teeth", arm.gameObject, V(0, 0, 0.6f), Effects).AddComponent<Teeth>();
+        var teeth = Make("Teeth", arm.gameObject, V(0, 0, 0.9f), Effects).AddComponent<Teeth>();
         Box(teeth.gameObject, V(0.6f, 0.4f, 0.4f), true);
         teeth.myNature = nature;
         teeth.arm = arm;
@@ -410,7 +410,7 @@ public class Arena {
     }
 
     void Creatures() {
-        slasher = Monster<Slasher>("Slasher", V(-30, 0.5f, 0), monsters, heroes);
+        slasher = Monster<Slasher>("Slasher", V(-30, 0.8f, 0), monsters, heroes);
         slasher.myNature = slasher.gameObject.AddComponent<NatureOfDraconian>();
         var swordArm = Make("SwordArm", slasher.gameObject, Vector3.zero, Effects).AddComponent<DenizenSwordArm>();
         swordArm.myMe = slasher;
@@ -418,7 +418,7 @@ public class Arena {
         swordArm.processionOmega = 90f;
         swordArm.phi = 30f;
         var bladeContainer = Make("BladeContainer", swordArm.gameObject, Vector3.zero, Effects);
-        var blade = Make("Blade", bladeContainer, V(0, 0, 1.1f), Effects).AddComponent<DenizenBlade>();
+        var blade = Make("Blade", bladeContainer, V(0, 0, 1.4f), Effects).AddComponent<DenizenBlade>();
         Box(blade.gameObject, V(0.2f, 0.2f, 1.2f), true);
         blade.myNature = blade.gameObject.AddComponent<NatureOfDraconianClaw>();
         blade.myNature.dph = 5f;
@@ -429,13 +429,13 @@ public class Arena {
         blade.myContainer = bladeContainer;
         swordArm.denizenBlade = blade;
 
-        rammer = Monster<Rammer>("Rammer", V(-15, 0.5f, 0), monsters, heroes);
+        rammer = Monster<Rammer>("Rammer", V(-15, 0.8f, 0), monsters, heroes);
         rammer.myNature = rammer.gameObject.AddComponent<NatureOfRam>();
         rammer.myNature.dph = 5f;
         rammer.backoffTime = 1.5f;
         var horns = Make("Horns", rammer.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         horns.myMe = rammer;
-        var forehead = Make("Forehead", horns.gameObject, V(0, 0, 0.6f), Effects).AddComponent<Forehead>();
+        var forehead = Make("Forehead", horns.gameObject, V(0, 0, 0.9f), Effects).AddComponent<Forehead>();
         Box(forehead.gameObject, V(0.8f, 0.6f, 0.4f), true);
         forehead.myNature = rammer.myNature;
         forehead.arm = horns;
@@ -443,7 +443,7 @@ public class Arena {
         forehead.repulsion = 4f;
         forehead.lm = 1 << Characters;
 
-        bomber = Monster<Bomber>("Bomber", V(0, 0.5f, 0), monsters, heroes);
+        bomber = Monster<Bomber>("Bomber", V(0, 0.8f, 0), monsters, heroes);
         bomber.myNature = bomber.gameObject.AddComponent<NatureOfPoisonFlower>();
         bomber.myNature.dph = 20f;
         bomber.maxHP = 10f;
@@ -453,12 +453,12 @@ public class Arena {
         bomber.explodeAgainst = (1 << Characters) | (1 << Loose) | (1 << Beasts);
         bomber.explosionForce = 5f;
 
-        queen = Monster<Queen>("Queen", V(15, 0.5f, 0), monsters, heroes);
+        queen = Monster<Queen>("Queen", V(15, 0.8f, 0), monsters, heroes);
         queen.myNature = queen.gameObject.AddComponent<NatureOfWasp>();
         queen.maxDrones = 2;
         queen.birthingPeriod = 1f;
         queen.droneVelocity = V(0, 2, 2);
-        var drone = Creature<Denizen>("Drone", queen.gameObject, V(0, 1.2f, 0), monsters, heroes);
+        var drone = Creature<Denizen>("Drone", queen.gameObject, V(0, 1.6f, 0), monsters, heroes);
         drone.transform.localScale = V(0.6f, 0.6f, 0.6f);
         drone.myNature = drone.gameObject.AddComponent<NatureOfWasp>();
         drone.myNature.dph = 2f;
@@ -467,10 +467,10 @@ public class Arena {
         drone.gameObject.SetActive(false);
         queen.myDrone = drone.gameObject;
 
-        spitter = Monster<Spitter>("Spitter", V(30, 0.5f, 0), monsters, heroes);
+        spitter = Monster<Spitter>("Spitter", V(30, 0.8f, 0), monsters, heroes);
         spitter.myNature = spitter.gameObject.AddComponent<NatureOfSpitter>();
         spitter.myNature.dph = 3f;
-        spitter.myBullet = Bullet("Spit", spitter.gameObject, V(0, 0, 1f), 0.3f, Vector3.zero);
+        spitter.myBullet = Bullet("Spit", spitter.gameObject, V(0, 0, 1.2f), 0.3f, Vector3.zero);
         spitter.dph = 3f;
         spitter.myBulletMass = 0.1f;
         spitter.myBulletVelocity = 12f;
@@ -478,18 +478,18 @@ public class Arena {
         spitter.myBulletLife = 2f;
         spitter.myBulletPeriod = 1f;
 
-        wolf = Monster<Denizen>("Wolf", V(-30, 0.5f, 25), monsters, heroes);
+        wolf = Monster<Denizen>("Wolf", V(-30, 0.8f, 25), monsters, heroes);
         wolf.myNature = wolf.gameObject.AddComponent<NatureOfWolf>();
         wolf.myNature.dph = 4f;
         Teeth(wolf, wolf.myNature, 1 << Characters);
         wolf.cyclicWaypoings = true;
-        wolf.myWaypointArray = System.Array.ConvertAll(new[] { V(-36, 0.5f, 25), V(-24, 0.5f, 25), V(-30, 0.5f, 33) },
+        wolf.myWaypointArray = System.Array.ConvertAll(new[] { V(-36, 0.8f, 25), V(-24, 0.8f, 25), V(-30, 0.8f, 33) },
             p => Make("Waypoint", null, p).transform);
 
-        bear = Monster<Denizen>("Bear", V(-10, 0.5f, 25), monsters, heroes);
+        bear = Monster<Denizen>("Bear", V(-10, 0.8f, 25), monsters, heroes);
         bear.myNature = bear.gameObject.AddComponent<NatureOfBear>();
         bear.myNature.dph = 6f;
-        var post = Make("LeashPost", null, V(-10, 0.5f, 25)).AddComponent<Leash>();
+        var post = Make("LeashPost", null, V(-10, 0.8f, 25)).AddComponent<Leash>();
         post.slack = 4f;
         post.hooksConstant = 3f;
         bear.myLeashes.Add(post);
@@ -500,7 +500,7 @@ public class Arena {
         Box(ambush.gameObject, V(6, 4, 6), true);
         guerrillas = Make("Guerrillas", null, V(10, 0, 31));
         for (int i = 0; i < 2; i++) {
-            var orc = Creature<Slasher>("Orc", guerrillas, V(i * 3 - 1.5f, 0.5f, 0), monsters, heroes);
+            var orc = Creature<Slasher>("Orc", guerrillas, V(i * 3 - 1.5f, 0.8f, 0), monsters, heroes);
             orc.myNature = orc.gameObject.AddComponent<NatureOfOrc>();
             orc.myNature.dph = 4f;
             Teeth(orc, orc.myNature, 1 << Characters);

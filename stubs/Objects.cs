@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine {
     public class Object {
-        public string name;
+        public virtual string name { get; set; }
         internal bool destroyed;
         internal virtual bool Alive => !destroyed;
 
@@ -106,6 +106,7 @@ namespace UnityEngine {
 
     public class Component : Object {
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         internal override bool Alive => !destroyed && gameObject != null && gameObject.Alive;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -1,0 +1,176 @@
+// One test a player job (shared/JOBS.md, jobs 1 to 18), through the scene that Arena builds.
+using System.Linq;
+using UnityEngine;
+using Assets;
+using Xunit;
+
+public class PlayerJobTests {
+    [Fact]
+    public void SubmitSpawnsTheChosenCharacterOnItsTeamWithItsView() {
+        var play = new Play();
+        var paladin = play.Choose<Paladin>(1, "_2");
+        Assert.NotNull(paladin);
+        Assert.False(play.arena.canvas2.gameObject.activeSelf);
+        Assert.Equal(new Rect(0.5f, 0, 0.5f, 1), paladin.GetComponentInChildren<Camera>().rect);
+        Assert.Equal(11, paladin.gameObject.layer);
+        Assert.Same(paladin.transform, play.arena.heroes.findNearest(paladin.transform, 1f));
+        Assert.InRange(paladin.transform.position.x, 5f, 7f);
+        Assert.InRange(paladin.transform.position.y, 1.2f, 2.5f);
+    }
+
+    [Fact]
+    public void HoldingRunForwardMovesTheCharacterAndTurnsItsSkin() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Vector3 start = el.transform.position;
+        play.Hold("RunForward_1");
+        play.Step(50);
+        Vector3 moved = el.transform.position - start;
+        Assert.True(moved.z > 1.5f, "moved " + moved);
+        Assert.InRange(el.transform.position.y, 1f, 2.5f);
+        Assert.True(Vector3.Angle(el.skin.transform.forward, Vector3.forward) < 10f);
+    }
+
+    [Fact]
+    public void CameraPansZoomsAndPitchesWithinItsLimits() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Transform eye = el.eye.transform;
+        float distance = (eye.position - el.transform.position).magnitude;
+        play.Hold("ZoomCam_1");
+        play.Step(10);
+        play.Release("ZoomCam_1");
+        play.Step();
+        Assert.True((eye.position - el.transform.position).magnitude < distance);
+        Vector3 before = el.eye.myForward();
+        play.Hold("PanCam_1");
+        play.Step(10);
+        play.Release("PanCam_1");
+        Assert.True(Vector3.Angle(before, el.eye.myForward()) > 10f);
+        play.Hold("PitchCam_1", -1f);
+        play.Step(200);
+        float pitch = Vector3.Angle(Vector3.up, eye.position - el.transform.position);
+        Assert.InRange(pitch, el.eye.minCamPitch, el.eye.maxCamPitch);
+    }
+}
+
+public class PlayerJobTests2 {
+    static Vector3 Front(Denizen d, float distance) => d.transform.position + new Vector3(0, 0.7f, -distance);
+
+    [Fact]
+    public void HeatHurtsHolinessHealsAndAFallBringsTheCanvasBack() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        LifeBar bar = el.skin.lifebars[0];
+        play.Put(el, play.arena.hotSphere.transform.position + Vector3.up, 5);
+        Assert.Equal(85f, el.currentHP);
+        Assert.Equal(0.85f, bar.transform.localScale.z, 3);
+        play.Put(el, play.arena.holySphere.transform.position + Vector3.up, 5);
+        Assert.Equal(100f, el.currentHP);
+        play.Put(el, new Vector3(0, -30, -40), 2);
+        Assert.True(el == null);
+        Assert.True(play.arena.canvas1.gameObject.activeSelf);
+        Assert.NotNull(play.Choose<Empath>(2));
+    }
+
+    [Fact]
+    public void FaceButtonsSwapWandsAndTheAttackAxesAimTheArm() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Assert.True(el.arm.bWand.gameObject.activeSelf);
+        play.Press("x_button_1");
+        play.Step();
+        Assert.True(el.arm.xWand.gameObject.activeSelf);
+        Assert.False(el.arm.bWand.gameObject.activeSelf || el.arm.aWand.gameObject.activeSelf || el.arm.yWand.gameObject.activeSelf);
+        play.Hold("AttackRight_1");
+        play.Step(8);
+        Assert.True(Vector3.Angle(el.arm.transform.up, Vector3.right) < 5f);
+    }
+
+    [Fact]
+    public void FireballsFlyPushTheWielderBackAndHurtWhatTheyHit() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Denizen bear = play.arena.bear;
+        play.Press("a_button_1");
+        play.Put(el, Front(bear, 5f), 6);
+        play.Hold("AttackForward_1");
+        play.Step();
+        Assert.True(el.GetComponent<Rigidbody>().velocity.z < -1f);
+        play.Release("AttackForward_1");
+        Assert.Single(Play.All<BulletScript>(), b => b.name == "Fireball(Clone)");
+        play.Step(25);
+        Assert.True(bear.currentHP <= bear.maxHP - 5f, "bear HP " + bear.currentHP);
+        Assert.DoesNotContain(Play.All<BulletScript>(), b => b.name == "Fireball(Clone)");
+    }
+
+    [Fact]
+    public void TheIceBeamHurtsWithColdAndLeavesABlockThatMelts() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Denizen bear = play.arena.bear;
+        play.Put(el, Front(bear, 4f), 2);
+        play.Hold("AttackForward_1");
+        play.Step(10);
+        play.Release("AttackForward_1");
+        Assert.True(bear.currentHP < bear.maxHP - 1.5f, "bear HP " + bear.currentHP);
+        play.Put(el, new Vector3(-20, 1.5f, -40), 5);
+        play.Hold("AttackDown_1");
+        play.Step();
+        play.Release("AttackDown_1");
+        IceBlock block = Play.All<IceBlock>().Single();
+        Assert.InRange(block.transform.position.y, 0.3f, 0.7f);
+        float side = block.transform.localScale.x;
+        play.Step(50);
+        Assert.True(block.transform.localScale.x < side);
+    }
+
+    [Fact]
+    public void ForkedLightningHurtsWhatItReaches() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Denizen bear = play.arena.bear;
+        play.Press("x_button_1");
+        play.Put(el, Front(bear, 2.5f), 6);
+        play.Hold("AttackForward_1");
+        play.Hold("AttackDown_1", 0.3f);
+        play.Step(10);
+        Assert.True(bear.currentHP < bear.maxHP - 1f, "bear HP " + bear.currentHP);
+        Assert.NotEmpty(Play.All<LineRenderer>());
+    }
+
+    [Fact]
+    public void TheWindPushesTheWielderAndWhatIsInItsSphere() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        Rigidbody hover = play.arena.hover;
+        play.Press("y_button_1");
+        play.Put(el, hover.position + new Vector3(0, 0, -3), 6);
+        play.Hold("AttackForward_1");
+        play.Step(10);
+        Assert.True(el.arm.yWand.GetComponent<WindWand>().windSphere.gameObject.activeSelf);
+        Assert.True(hover.velocity.z > 0.5f, "hover " + hover.velocity);
+        Assert.True(el.GetComponent<Rigidbody>().velocity.z > 0.3f);
+    }
+
+    [Fact]
+    public void PaladinCyclesWeaponsPrayerSheathesAndTheNextSwingDraws() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        var weapons = pal.GetComponentsInChildren<WeaponController>();
+        Assert.Single(weapons);
+        Assert.IsType<PaladinSwordController>(weapons[0]);
+        play.Press("x_button_1");
+        play.Step(6);
+        Assert.IsType<PaladinMaceController>(pal.GetComponentsInChildren<WeaponController>().Single());
+        play.Hold("a_button_1");
+        play.Step(3);
+        Assert.Empty(pal.GetComponentsInChildren<WeaponController>());
+        Assert.True(pal.parm.aPrayer.gameObject.activeSelf);
+        play.Release("a_button_1");
+        play.Hold("AttackForward_1");
+        play.Step(20);
+        Assert.IsType<PaladinMaceController>(pal.GetComponentsInChildren<WeaponController>().Single());
+        Assert.True(Vector3.Angle(pal.arm.transform.up, Vector3.forward) < 5f);
+    }
+}
