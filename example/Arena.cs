@@ -271,8 +271,8 @@ public class Arena {
         mace.thunderclap = Make("Thunderclap", mace.gameObject, V(0, 0.8f, 0), Effects);
         Ball(mace.thunderclap, 0.5f, true);
         var clap = mace.thunderclap.AddComponent<Thunderclap>();
-        clap.duration = 1f;
-        clap.expansionRate = 3f;
+        clap.duration = 1.5f;
+        clap.expansionRate = 5f;
         clap.dps = 20f;
         mace.thunderclap.SetActive(false);
 
@@ -298,7 +298,9 @@ public class Arena {
         inter.oneWhoPrays = pal.gameObject;
         inter.spiralCW = true;
         inter.myLamp = Make("Lamp", inter.gameObject, Vector3.zero, Effects);
+        // A spray of fireballs starts in one place, so they are effects that pass through each other.
         inter.fireball = Bullet("PrayerFireball", inter.myLamp, Vector3.zero, 0.25f, Vector3.zero);
+        inter.fireball.layer = Effects;
         inter.arcWidth = 0.05f;
         inter.arcMaterial = plain;
         inter.arcLinger = 0.2f;
@@ -344,6 +346,7 @@ public class Arena {
             var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, V(0, 0.5f, 2.5f), heroes, monsters);
             Nature n = i == 0 ? m.gameObject.AddComponent<NatureOfWolf>() : i == 1 ? m.gameObject.AddComponent<NatureOfWasp>()
                 : i == 2 ? (Nature)m.gameObject.AddComponent<NatureOfBear>() : m.gameObject.AddComponent<NatureOfOrc>();
+            m.myNature = n;
             Teeth(m, n, 1 << Beasts);
             m.myLeashes.Add(leash);
             m.gameObject.SetActive(false);

@@ -173,4 +173,128 @@ public class PlayerJobTests2 {
         Assert.IsType<PaladinMaceController>(pal.GetComponentsInChildren<WeaponController>().Single());
         Assert.True(Vector3.Angle(pal.arm.transform.up, Vector3.forward) < 5f);
     }
+
+    [Fact]
+    public void TheSwordHurtsLoudlyAndLaunchesWindSlashes() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        Denizen bear = play.arena.bear;
+        play.Put(pal, Front(bear, 2.2f), 2);
+        play.Hold("AttackForward_1");
+        play.Hold("AttackDown_1", 0.3f);
+        play.Step(6);
+        Assert.Contains(Play.All<BulletScript>(), b => b.name == "WindSlash(Clone)");
+        play.Step(10);
+        Assert.True(bear.currentHP <= bear.maxHP - 15f, "bear HP " + bear.currentHP);
+    }
+
+    [Fact]
+    public void TheMaceOnTheGroundMakesAThunderclapThatGrowsHurtsAndEnds() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        play.Press("x_button_1");
+        play.Hold("AttackDown_1");
+        play.Step(20);
+        play.Release("AttackDown_1");
+        Thunderclap clap = Play.All<Thunderclap>().Single();
+        float scale = clap.transform.localScale.x;
+        play.Step(45);
+        Assert.True(clap.transform.localScale.x > scale);
+        Assert.True(pal.currentHP < pal.maxHP);
+        play.Step(40);
+        Assert.True(clap == null);
+    }
+
+    [Fact]
+    public void TheShieldStrikesForOneAndPassesOverTheGround() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        Denizen bear = play.arena.bear;
+        play.Press("x_button_1");
+        play.Press("x_button_1");
+        play.Hold("AttackDown_1");
+        play.Step(20);
+        Assert.IsType<PaladinShieldController>(pal.GetComponentsInChildren<WeaponController>().Single());
+        Assert.Empty(Play.All<Thunderclap>());
+        Assert.True(pal.GetComponent<Rigidbody>().velocity.magnitude < 0.5f);
+        play.Release("AttackDown_1");
+        play.Put(pal, Front(bear, 2f), 20);
+        float hp = bear.currentHP;
+        play.Hold("AttackForward_1");
+        play.Step(20);
+        Assert.Equal(hp - 1f, bear.currentHP, 1);
+    }
+
+    [Fact]
+    public void TheLuminousAuraHealsThePrayingCharacter() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        play.Put(pal, play.arena.hotSphere.transform.position + Vector3.up, 5);
+        play.Put(pal, new Vector3(-6, 1.5f, -40), 5);
+        Assert.Equal(85f, pal.currentHP);
+        play.Hold("a_button_1");
+        play.Step(100);
+        Assert.True(pal.currentHP > 90f, "HP " + pal.currentHP);
+    }
+
+    [Fact]
+    public void TheStoicAuraSlowsBodiesInIt() {
+        var free = new Play();
+        var runner = free.Choose<Paladin>(1);
+        free.Hold("RunForward_1");
+        free.Step(60);
+        var slowed = new Play();
+        var stoic = slowed.Choose<Paladin>(1);
+        slowed.Hold("RunForward_1");
+        slowed.Hold("b_button_1");
+        slowed.Step(60);
+        Assert.True(stoic.GetComponent<Rigidbody>().velocity.z < runner.GetComponent<Rigidbody>().velocity.z * 0.8f);
+    }
+
+    [Fact]
+    public void TheIntercessoryPrayerSpiralsAndOnReleaseThrowsArcsAndFireballs() {
+        var play = new Play();
+        var pal = play.Choose<Paladin>(1);
+        Transform prayer = pal.parm.yPrayer.transform;
+        play.Hold("y_button_1");
+        play.Step(50);
+        Assert.InRange(new Vector3(prayer.localPosition.x, 0, prayer.localPosition.z).magnitude, 0.8f, 1.2f);
+        Assert.Empty(Play.All<LineRenderer>());
+        play.Release("y_button_1");
+        play.Step(20);
+        Assert.NotEmpty(Play.All<LineRenderer>());
+        Assert.Contains(Play.All<BulletScript>(), b => b.name == "PrayerFireball(Clone)");
+    }
+
+    [Fact]
+    public void EmpathSummonsUpToMaxMinionsAndSendsThemADiversion() {
+        var play = new Play();
+        var em = play.Choose<Empath>(2);
+        foreach (string button in new[] { "a", "b", "x", "y" }) {
+            play.Press(button + "_button_1");
+            play.Step(30);
+        }
+        Denizen[] minions = Play.All<Denizen>().Where(d => d.name.StartsWith("Minion")).ToArray();
+        Assert.Equal(3, minions.Length);
+        Assert.All(minions, m => Assert.Same(play.arena.heroes, m.team));
+        Assert.All(minions, m => Assert.Same(play.arena.monsters, m.enemy));
+        play.Hold("AttackForward_1");
+        play.Step(3);
+        Assert.All(minions, m => Assert.Equal(8f, m.myDiversion.position.z, 1));
+        float z = minions.Average(m => m.transform.position.z);
+        play.Step(100);
+        Assert.True(minions.Average(m => m.transform.position.z) > z + 2f);
+    }
+
+    [Fact]
+    public void SteppingOnTheOtherPlatformMakesItTheSpawnPlatform() {
+        var play = new Play();
+        var el = play.Choose<Elementalist>(0);
+        play.Hold("RunForward_1");
+        play.Step(200);
+        Assert.Same(play.arena.otherPlatform.gameObject, play.arena.slot1.myPlatform);
+        play.Put(el, new Vector3(0, -30, 0), 2);
+        var next = play.Choose<Elementalist>(0);
+        Assert.InRange(next.transform.position.z, -35f, -31f);
+    }
 }
