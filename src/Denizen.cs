@@ -188,7 +188,7 @@ public class Denizen : SlashObject {
 	}
 
 	public virtual void DecayAggro(){
-		aggro -= aggroGrowthRate * Time.deltaTime;
+		aggro -= aggroDecayRate * Time.deltaTime;
 		aggro = Mathf.Clamp01(aggro);
 	}
 
