@@ -397,14 +397,19 @@ public class Arena {
         return d;
     }
 
-    static T Monster<T>(string name, Vector3 at, Team team, Team enemy) where T : Denizen => Creature<T>(name, null, at, team, enemy);
+    // A creature of the monsters' team, facing the heroes' side of the arena.
+    T Monster<T>(string name, Vector3 at) where T : Denizen {
+        T d = Creature<T>(name, null, at, monsters, heroes);
+        d.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+        return d;
+    }
 
     // A weapon on a StiffArm in front of the creature.
     static void Teeth(Denizen d, Nature nature, int lm) {
         var arm = Make("Jaw", d.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         arm.myMe = d;
-        var teeth = Make("Teeth", arm.gameObject, V(0, 0, 0.9f), Effects).AddComponent<Teeth>();
-        Box(teeth.gameObject, V(0.6f, 0.4f, 0.4f), true);
+        var teeth = Make("Teeth", arm.gameObject, V(0, 0.4f, 1f), Effects).AddComponent<Teeth>();
+        Box(teeth.gameObject, V(0.6f, 0.6f, 0.6f), true);
         teeth.myNature = nature;
         teeth.arm = arm;
         teeth.dph = nature.dph;
@@ -413,7 +418,7 @@ public class Arena {
     }
 
     void Creatures() {
-        slasher = Monster<Slasher>("Slasher", V(-30, 0.8f, 0), monsters, heroes);
+        slasher = Monster<Slasher>("Slasher", V(-30, 0.8f, 0));
         slasher.myNature = slasher.gameObject.AddComponent<NatureOfDraconian>();
         var swordArm = Make("SwordArm", slasher.gameObject, Vector3.zero, Effects).AddComponent<DenizenSwordArm>();
         swordArm.myMe = slasher;
@@ -432,21 +437,21 @@ public class Arena {
         blade.myContainer = bladeContainer;
         swordArm.denizenBlade = blade;
 
-        rammer = Monster<Rammer>("Rammer", V(-15, 0.8f, 0), monsters, heroes);
+        rammer = Monster<Rammer>("Rammer", V(-15, 0.8f, 0));
         rammer.myNature = rammer.gameObject.AddComponent<NatureOfRam>();
         rammer.myNature.dph = 5f;
         rammer.backoffTime = 1.5f;
         var horns = Make("Horns", rammer.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         horns.myMe = rammer;
-        var forehead = Make("Forehead", horns.gameObject, V(0, 0, 0.9f), Effects).AddComponent<Forehead>();
-        Box(forehead.gameObject, V(0.8f, 0.6f, 0.4f), true);
+        var forehead = Make("Forehead", horns.gameObject, V(0, 0.4f, 1f), Effects).AddComponent<Forehead>();
+        Box(forehead.gameObject, V(0.8f, 0.6f, 0.6f), true);
         forehead.myNature = rammer.myNature;
         forehead.arm = horns;
         forehead.dph = 5f;
         forehead.repulsion = 4f;
         forehead.lm = 1 << Characters;
 
-        bomber = Monster<Bomber>("Bomber", V(0, 0.8f, 0), monsters, heroes);
+        bomber = Monster<Bomber>("Bomber", V(0, 0.8f, 0));
         bomber.myNature = bomber.gameObject.AddComponent<NatureOfPoisonFlower>();
         bomber.myNature.dph = 20f;
         bomber.maxHP = 10f;
@@ -456,7 +461,7 @@ public class Arena {
         bomber.explodeAgainst = (1 << Characters) | (1 << Loose) | (1 << Beasts);
         bomber.explosionForce = 5f;
 
-        queen = Monster<Queen>("Queen", V(15, 0.8f, 0), monsters, heroes);
+        queen = Monster<Queen>("Queen", V(15, 0.8f, 0));
         queen.myNature = queen.gameObject.AddComponent<NatureOfWasp>();
         queen.maxDrones = 2;
         queen.birthingPeriod = 1f;
@@ -470,7 +475,7 @@ public class Arena {
         drone.gameObject.SetActive(false);
         queen.myDrone = drone.gameObject;
 
-        spitter = Monster<Spitter>("Spitter", V(30, 0.8f, 0), monsters, heroes);
+        spitter = Monster<Spitter>("Spitter", V(30, 0.8f, 0));
         spitter.myNature = spitter.gameObject.AddComponent<NatureOfSpitter>();
         spitter.myNature.dph = 3f;
         spitter.myBullet = Bullet("Spit", spitter.gameObject, V(0, 0, 1.2f), 0.3f, Vector3.zero);
@@ -481,7 +486,7 @@ public class Arena {
         spitter.myBulletLife = 2f;
         spitter.myBulletPeriod = 1f;
 
-        wolf = Monster<Denizen>("Wolf", V(-30, 0.8f, 25), monsters, heroes);
+        wolf = Monster<Denizen>("Wolf", V(-30, 0.8f, 25));
         wolf.myNature = wolf.gameObject.AddComponent<NatureOfWolf>();
         wolf.myNature.dph = 4f;
         Teeth(wolf, wolf.myNature, 1 << Characters);
@@ -489,7 +494,7 @@ public class Arena {
         wolf.myWaypointArray = System.Array.ConvertAll(new[] { V(-36, 0.8f, 25), V(-24, 0.8f, 25), V(-30, 0.8f, 33) },
             p => Make("Waypoint", null, p).transform);
 
-        bear = Monster<Denizen>("Bear", V(-10, 0.8f, 25), monsters, heroes);
+        bear = Monster<Denizen>("Bear", V(-10, 0.8f, 25));
         bear.myNature = bear.gameObject.AddComponent<NatureOfBear>();
         bear.myNature.dph = 6f;
         var post = Make("LeashPost", null, V(-10, 0.8f, 25)).AddComponent<Leash>();
