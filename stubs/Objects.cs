@@ -209,7 +209,7 @@ namespace UnityEngine {
 
         // One frame of FixedStep seconds.
         public static void Step() {
-            if (Time.frameCount++ > 0) Time.time += FixedStep;
+            Time.time = Time.frameCount++ * FixedStep;
             Input.NextFrame();
             Call("FixedUpdate");
             Physics.Step();
@@ -363,7 +363,7 @@ namespace UnityEngine {
     public static class Time {
         public static float time { get; internal set; }
         public static float deltaTime => Engine.FixedStep;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 
     // The host sets values by name; a frame reads the values set before it began.
