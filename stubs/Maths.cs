@@ -20,7 +20,7 @@ namespace UnityEngine {
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
         public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
@@ -137,7 +137,7 @@ namespace UnityEngine {
             return angle == 0 ? to : Slerp(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
         Quaternion Normalized() {
             float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
             return m > 0 ? new Quaternion(x / m, y / m, z / m, w / m) : identity;
@@ -179,7 +179,7 @@ namespace UnityEngine {
     // Seeded, so that a run repeats.
     public static class Random {
         static System.Random rng = new System.Random(1);
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        internal static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * value;
         public static Vector3 onUnitSphere {
@@ -224,6 +224,6 @@ namespace UnityEngine {
     }
 
     public enum ForceMode { Force, Impulse }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

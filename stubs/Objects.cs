@@ -171,7 +171,7 @@ namespace UnityEngine {
         public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 TransformPoint(Vector3 p) => position + TransformVector(p);
+        internal Vector3 TransformPoint(Vector3 p) => position + TransformVector(p);
         public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
         public Vector3 TransformDirection(Vector3 v) => rotation * v;
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }

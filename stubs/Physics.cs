@@ -80,7 +80,7 @@ namespace UnityEngine {
         internal void EndStep() { movedTo = null; turnedTo = null; }
     }
 
-    public struct Bounds3 {
+    internal struct Bounds3 {
         public Vector3 center, extent;
     }
 
