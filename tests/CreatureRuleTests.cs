@@ -94,13 +94,26 @@ public class CreatureRuleTests {
     }
 
     [Fact]
-    public void CreaturesAgeOnceASecond() {
+    public void CreaturesAgeOnceASecondAndDieBelowTheDeathFloor() {
         var play = new Play();
         Denizen bear = play.arena.bear;
         play.Step(2);
         play.Step(50 * 3);
         Assert.Equal(bear.maxHP - 3 * bear.aging, bear.currentHP, 3);
         Assert.Equal(0f, bear.aggro);
+        bear.transform.position = new Vector3(0, bear.deathFloor - 1f, 0);
+        play.Step();
+        Assert.True(bear == null);
+    }
+
+    [Fact]
+    public void ATiltedCreatureRightsItselfWhileItSteers() {
+        var play = new Play();
+        play.Step();
+        Denizen wolf = play.arena.wolf;
+        wolf.transform.rotation = Quaternion.AngleAxis(60f, wolf.transform.forward) * wolf.transform.rotation;
+        play.Step(150);
+        Assert.True(Vector3.Angle(wolf.transform.up, Vector3.up) < wolf.minUprightingAngle + 5f);
     }
 
     [Fact]
