@@ -64,7 +64,7 @@ namespace UnityEngine {
 
         public void SetActive(bool value) {
             if (activeSelf == value) return;
-            var before = Engine.Subtree(this).Where(g => g.activeInHierarchy).ToList();
+            var before = Engine.ActiveIn(this);
             activeSelf = value;
             Engine.ActiveChanged(this, before);
         }
@@ -141,7 +141,7 @@ namespace UnityEngine {
             set {
                 Vector3 p = position, s = lossyScale;
                 Quaternion r = rotation;
-                var before = Engine.Subtree(gameObject).Where(g => g.activeInHierarchy).ToList();
+                var before = Engine.ActiveIn(gameObject);
                 parentTransform?.children.Remove(this);
                 parentTransform = value;
                 value?.children.Add(this);
@@ -260,7 +260,10 @@ namespace UnityEngine {
             Invoke(b, "OnEnable");
         }
 
-        internal static void ActiveChanged(GameObject root, List<GameObject> before) {
+        // The objects of a tree that are active now, to hand to ActiveChanged after a change.
+        internal static HashSet<GameObject> ActiveIn(GameObject root) => new HashSet<GameObject>(Subtree(root).Where(g => g.activeInHierarchy));
+
+        internal static void ActiveChanged(GameObject root, HashSet<GameObject> before) {
             if (loading) return;
             foreach (GameObject g in Subtree(root)) {
                 bool was = before.Contains(g), now = g.activeInHierarchy;
@@ -273,7 +276,7 @@ namespace UnityEngine {
         }
 
         internal static void Wake(GameObject root) {
-            ActiveChanged(root, new List<GameObject>());
+            ActiveChanged(root, new HashSet<GameObject>());
         }
 
         internal static IEnumerable<GameObject> Subtree(GameObject g) {
@@ -292,9 +295,7 @@ namespace UnityEngine {
         static void Kill(Object o) {
             if (!o.Alive) return;
             if (o is GameObject g) {
-                var before = Subtree(g).Where(x => x.activeInHierarchy).ToList();
-                g.activeSelf = false;
-                ActiveChanged(g, before);
+                g.SetActive(false);
                 foreach (GameObject d in Subtree(g).ToList()) {
                     d.destroyed = true;
                     foreach (Component c in d.components) c.destroyed = true;

@@ -67,7 +67,7 @@ namespace UnityEngine {
             bool pushed = force.sqrMagnitude > 0 || torque.sqrMagnitude > 0;
             velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             velocity *= 1f / (1f + drag * dt);
-            angularVelocity += torque / Inertia() * dt;
+            if (torque.sqrMagnitude > 0) angularVelocity += torque / Inertia() * dt;
             angularVelocity *= 1f / (1f + angularDrag * dt);
             transform.position += velocity * dt;
             float w = angularVelocity.magnitude;
@@ -262,7 +262,7 @@ namespace UnityEngine {
                 axes.Add((corners[4] - corners[0]).normalized);
                 axes.Add((corners[2] - corners[0]).normalized);
                 axes.Add((corners[1] - corners[0]).normalized);
-                foreach (Vector3 x in a.Axes.ToList()) for (int i = 3; i < 6; i++) axes.Add(Vector3.Cross(x, axes[i]).normalized);
+                foreach (Vector3 x in a.Axes) for (int i = 3; i < 6; i++) axes.Add(Vector3.Cross(x, axes[i]).normalized);
             }
             Vector3[] aCorners = Corners(a);
             float best = float.PositiveInfinity;
