@@ -8,14 +8,12 @@ using Assets;
 using Xunit;
 
 public class CreatureJobTests {
-    static Vector3 Near(Component c, float dz) => c.transform.position + new Vector3(0, 0.7f, dz);
-
     [Fact]
     public void ACreatureGoesForANearCharacterAndCalmsDownAtItsDecayRate() {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Denizen bear = play.arena.bear;
-        play.Put(el, Near(bear, -6f), 75);
+        play.Put(el, Play.Near(bear, -6f), 75);
         Assert.Same(el.transform, bear.currentTarget);
         Assert.True(bear.aggro > 0.2f);
         play.Put(el, new Vector3(0, -30, 0), 2);
@@ -45,8 +43,8 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Denizen wolf = play.arena.wolf;
-        play.Put(el, Near(wolf, -3f), 1);
-        for (int i = 0; i < 150 && el.currentHP == el.maxHP; i++) play.Step();
+        play.Put(el, Play.Near(wolf, -3f), 1);
+        play.StepUntil(150, () => el.currentHP < el.maxHP);
         Assert.Equal(el.maxHP - 4f, el.currentHP);
     }
 
@@ -56,8 +54,8 @@ public class CreatureJobTests {
         var pal = play.Choose<Paladin>(1);
         Slasher slasher = play.arena.slasher;
         Assert.False(slasher.GetComponentInChildren<DenizenSwordArm>().denizenBlade.gameObject.activeSelf);
-        play.Put(pal, Near(slasher, -3f), 1);
-        for (int i = 0; i < 150 && pal.currentHP == pal.maxHP; i++) play.Step();
+        play.Put(pal, Play.Near(slasher, -3f), 1);
+        play.StepUntil(150, () => pal.currentHP < pal.maxHP);
         Assert.True(slasher.GetComponentInChildren<DenizenSwordArm>().denizenBlade.gameObject.activeSelf);
         Assert.Equal(pal.maxHP - 5f, pal.currentHP);
     }
@@ -67,8 +65,8 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Rammer rammer = play.arena.rammer;
-        play.Put(el, Near(rammer, -4f), 1);
-        for (int i = 0; i < 150 && el.currentHP == el.maxHP; i++) play.Step();
+        play.Put(el, Play.Near(rammer, -4f), 1);
+        play.StepUntil(150, () => el.currentHP < el.maxHP);
         Assert.True(el.currentHP < el.maxHP);
         play.Step(2);
         Assert.Equal(float.PositiveInfinity, rammer.idealD);
@@ -81,8 +79,8 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Bomber bomber = play.arena.bomber;
-        play.Put(el, Near(bomber, -2.5f), 1);
-        for (int i = 0; i < 150 && bomber != null; i++) play.Step();
+        play.Put(el, Play.Near(bomber, -2.5f), 1);
+        play.StepUntil(150, () => bomber == null);
         Assert.True(bomber == null);
         Assert.Equal(el.maxHP - 20f, el.currentHP);
     }
@@ -92,7 +90,7 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Queen queen = play.arena.queen;
-        play.Put(el, Near(queen, -6f), 300);
+        play.Put(el, Play.Near(queen, -6f), 300);
         var drones = Play.All<Denizen>().Where(d => d.name == "Drone(Clone)").ToArray();
         Assert.Equal(queen.maxDrones, drones.Length);
         Assert.All(drones, d => Assert.Same(play.arena.monsters, d.team));
@@ -103,8 +101,8 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Spitter spitter = play.arena.spitter;
-        play.Put(el, Near(spitter, -5f), 1);
-        for (int i = 0; i < 250 && el.currentHP == el.maxHP; i++) play.Step();
+        play.Put(el, Play.Near(spitter, -5f), 1);
+        play.StepUntil(250, () => el.currentHP < el.maxHP);
         Assert.Equal(el.maxHP - 3f, el.currentHP);
     }
 

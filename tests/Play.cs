@@ -10,6 +10,8 @@ public class Play {
     public readonly Arena arena = Arena.Build();
 
     public void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Step(); }
+    // Runs frames until done says so, at most `frames`.
+    public void StepUntil(int frames, System.Func<bool> done) { for (int i = 0; i < frames && !done(); i++) Engine.Step(); }
     public void Hold(string name, float value = 1f) { Input.Set(name, value); }
     public void Release(string name) { Input.Set(name, 0f); }
     public void Press(string name) { Hold(name); Step(); Release(name); Step(); }
@@ -29,6 +31,9 @@ public class Play {
         who.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Step(frames);
     }
+
+    // A point a little above c and dz along z from it, where a hovering character meets it.
+    public static Vector3 Near(Component c, float dz) => c.transform.position + new Vector3(0, 0.7f, dz);
 
     public static T[] All<T>() where T : Component =>
         Engine.Roots.SelectMany(g => g.GetComponentsInChildren<T>()).ToArray();

@@ -52,10 +52,7 @@ public class PlayerJobTests {
         float pitch = Vector3.Angle(Vector3.up, eye.position - el.transform.position);
         Assert.InRange(pitch, el.eye.minCamPitch, el.eye.maxCamPitch);
     }
-}
 
-public class PlayerJobTests2 {
-    static Vector3 Front(Denizen d, float distance) => d.transform.position + new Vector3(0, 0.7f, -distance);
 
     [Fact]
     public void HeatHurtsHolinessHealsAndAFallBringsTheCanvasBack() {
@@ -93,7 +90,7 @@ public class PlayerJobTests2 {
         var el = play.Choose<Elementalist>(0);
         Denizen bear = play.arena.bear;
         play.Press("a_button_1");
-        play.Put(el, Front(bear, 5f), 6);
+        play.Put(el, Play.Near(bear, -5f), 6);
         play.Hold("AttackForward_1");
         play.Step();
         Assert.True(el.GetComponent<Rigidbody>().velocity.z < -1f);
@@ -109,7 +106,7 @@ public class PlayerJobTests2 {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Denizen bear = play.arena.bear;
-        play.Put(el, Front(bear, 4f), 2);
+        play.Put(el, Play.Near(bear, -4f), 2);
         play.Hold("AttackForward_1");
         play.Step(10);
         play.Release("AttackForward_1");
@@ -131,7 +128,7 @@ public class PlayerJobTests2 {
         var el = play.Choose<Elementalist>(0);
         Denizen bear = play.arena.bear;
         play.Press("x_button_1");
-        play.Put(el, Front(bear, 2.5f), 6);
+        play.Put(el, Play.Near(bear, -2.5f), 6);
         play.Hold("AttackForward_1");
         play.Hold("AttackDown_1", 0.3f);
         play.Step(10);
@@ -179,7 +176,7 @@ public class PlayerJobTests2 {
         var play = new Play();
         var pal = play.Choose<Paladin>(1);
         Denizen bear = play.arena.bear;
-        play.Put(pal, Front(bear, 2.2f), 2);
+        play.Put(pal, Play.Near(bear, -2.2f), 2);
         play.Hold("AttackForward_1");
         play.Hold("AttackDown_1", 0.3f);
         play.Step(6);
@@ -218,7 +215,7 @@ public class PlayerJobTests2 {
         Assert.Empty(Play.All<Thunderclap>());
         Assert.True(pal.GetComponent<Rigidbody>().velocity.magnitude < 0.5f);
         play.Release("AttackDown_1");
-        play.Put(pal, Front(bear, 2f), 20);
+        play.Put(pal, Play.Near(bear, -2f), 20);
         float hp = bear.currentHP;
         play.Hold("AttackForward_1");
         play.Step(20);
