@@ -46,7 +46,8 @@ namespace UnityEngine {
         float Inertia() {
             float r = 0.5f;
             foreach (Collider c in GetComponentsInChildren<Collider>())
-                if (c.attachedRigidbody == this && !c.isTrigger) r = Math.Max(r, c.Bounds().extent.magnitude);
+                if (c.attachedRigidbody == this && !c.isTrigger)
+                    r = Math.Max(r, c is SphereCollider s ? s.WorldRadius : c.Bounds().extent.magnitude);
             return 0.4f * mass * r * r;
         }
 

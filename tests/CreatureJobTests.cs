@@ -43,7 +43,8 @@ public class CreatureJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Denizen wolf = play.arena.wolf;
-        play.Put(el, Play.Near(wolf, -3f), 1);
+        // Ahead and to the side that the wolf is already turning to, toward its first waypoint.
+        play.Put(el, Play.Near(wolf, -3f) - new Vector3(3f, 0, 0), 1);
         play.StepUntil(150, () => el.currentHP < el.maxHP);
         Assert.Equal(el.maxHP - 4f, el.currentHP);
     }

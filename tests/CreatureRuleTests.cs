@@ -36,15 +36,19 @@ public class CreatureRuleTests {
         play.Step();
         Denizen wolf = play.arena.wolf;
         Transform[] route = wolf.myWaypointArray;
+        // Left to patrol on its own, the wolf reaches its three waypoints in turn and the first again.
+        int visited = 0;
+        play.StepUntil(1500, () => {
+            if ((wolf.transform.position - route[visited % 3].position).magnitude <= wolf.waypointRadius) visited++;
+            return visited == 4;
+        });
+        Assert.Equal(4, visited);
+        play.Step();
         Vector3 Next(int reached) {
             wolf.transform.position = route[reached].position;
             wolf.SeekAcquisition();
             return wolf.acquisitionOut;
         }
-        Assert.True(Along(Next(0), route[1].position - route[0].position));
-        Assert.True(Along(Next(1), route[2].position - route[1].position));
-        Assert.True(Along(Next(2), route[0].position - route[2].position));
-        Assert.True(Along(Next(0), route[1].position - route[0].position));
         wolf.cyclicWaypoings = false;
         Next(1);
         Next(2);
