@@ -106,7 +106,7 @@ public class Arena {
         slot2 = Slot("_2", V(6, 0, -40), 0.5f, out canvas2);
         var pad = Make("OtherPlatform", null, V(-6, 0.25f, -33), Ground);
         Box(pad, V(4, 0.5f, 4), false);
-        var padTrigger = Make("OtherPlatformTrigger", pad, V(0, 0.25f, 0));
+        var padTrigger = Make("OtherPlatformTrigger", pad, V(0, 0.25f, 0), Effects);
         Box(padTrigger, V(3, 4, 3), true).center = V(0, 2, 0);
         otherPlatform = padTrigger.AddComponent<DeploymentPlatform>();
         otherPlatform.myTeam = "Heroes";
@@ -346,6 +346,7 @@ public class Arena {
             var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, V(0, 0.5f, 2.5f), heroes, monsters);
             Nature n = i == 0 ? m.gameObject.AddComponent<NatureOfWolf>() : i == 1 ? m.gameObject.AddComponent<NatureOfWasp>()
                 : i == 2 ? (Nature)m.gameObject.AddComponent<NatureOfBear>() : m.gameObject.AddComponent<NatureOfOrc>();
+            n.dph = new[] { 4f, 2f, 6f, 4f }[i];
             m.myNature = n;
             Teeth(m, n, 1 << Beasts);
             m.myLeashes.Add(leash);

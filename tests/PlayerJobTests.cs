@@ -267,10 +267,14 @@ public class PlayerJobTests {
     public void EmpathSummonsUpToMaxMinionsAndSendsThemADiversion() {
         var play = new Play();
         var em = play.Choose<Empath>(2);
+        // Summoned in front of a monster, the minions bite it for more than its ageing.
+        Rammer rammer = play.arena.rammer;
+        play.Put(em, Play.Near(rammer, -10f), 1);
         foreach (string button in new[] { "a", "b", "x", "y" }) {
             play.Press(button + "_button_1");
             play.Step(30);
         }
+        Assert.True(rammer.currentHP < rammer.maxHP - rammer.aging * (Time.time + 1f), "rammer HP " + rammer.currentHP);
         Denizen[] minions = Play.All<Denizen>().Where(d => d.name.StartsWith("Minion")).ToArray();
         Assert.Equal(3, minions.Length);
         Assert.All(minions, m => Assert.Same(play.arena.heroes, m.team));
