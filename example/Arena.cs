@@ -21,13 +21,12 @@ public class Arena {
     public Ambush ambush;
     public GameObject guerrillas;
     public Hedron hedron;
-    public ShooterScript turret;
     public Rigidbody oscillator, rotator, hover;
     public TestBarrier barrier;
     public TestDamageSphereController hotSphere, holySphere;
     public RollingOneController rolling;
 
-    static Material plain = new Material { name = "Plain" };
+    static Material plain = new Material();
     const float DeathFloor = -20f;
     const int Ground = 10, Characters = 11, Loose = 13, Effects = 14, Beasts = 15;
 
@@ -37,8 +36,6 @@ public class Arena {
         Engine.Load(arena.Fill);
         return arena;
     }
-
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
 
     static GameObject Make(string name, GameObject parent, Vector3 at, int layer = 0) {
         var g = new GameObject(name) { layer = layer };
@@ -82,32 +79,36 @@ public class Arena {
 
     static SkinController Skin(GameObject owner, float height) {
         var skin = Make("Skin", owner, Vector3.zero).AddComponent<SkinController>();
-        var bar = Make("LifeBar", skin.gameObject, V(0, height, 0));
-        bar.transform.localScale = V(0.1f, 0.1f, 1f);
+        var bar = Make("LifeBar", skin.gameObject, new Vector3(0, height, 0));
+        bar.transform.localScale = new Vector3(0.1f, 0.1f, 1f);
         bar.AddComponent<Renderer>().sharedMaterial = plain;
         skin.lifebars = new[] { bar.AddComponent<LifeBar>() };
         return skin;
     }
 
     void Fill() {
-        var ground = Make("Ground", null, V(0, -0.5f, 0), Ground);
+        var ground = Make("Ground", null, new Vector3(0, -0.5f, 0), Ground);
         ground.tag = "Planar";
-        Box(ground, V(200, 1, 200), false);
-        heroes = Make("Heroes", null, V(-100, 0, -100)).AddComponent<Team>();
-        monsters = Make("Monsters", null, V(-100, 0, -100)).AddComponent<Team>();
-        foreach (Team t in new[] { heroes, monsters }) { t.Increment = 4; t.xLength = 50; t.zLength = 50; }
+        Box(ground, new Vector3(200, 1, 200), false);
+        heroes = Make("Heroes", null, new Vector3(-100, 0, -100)).AddComponent<Team>();
+        monsters = Make("Monsters", null, new Vector3(-100, 0, -100)).AddComponent<Team>();
+        foreach (Team t in new[] { heroes, monsters }) {
+            t.Increment = 4;
+            t.xLength = 50;
+            t.zLength = 50;
+        }
         Make("AcquisitionThrottle", null, Vector3.zero).AddComponent<AcquisitionThrottle>().setAcquisitionLimit = 4;
 
-        var templates = Make("Templates", null, V(0, 0, -60));
+        var templates = Make("Templates", null, new Vector3(0, 0, -60));
         elementalist = Elementalist(templates);
         paladin = Paladin(templates);
         empath = Empath(templates);
-        slot1 = Slot("_1", V(-6, 0, -40), 0f, out canvas1);
-        slot2 = Slot("_2", V(6, 0, -40), 0.5f, out canvas2);
-        var pad = Make("OtherPlatform", null, V(-6, 0.25f, -33), Ground);
-        Box(pad, V(4, 0.5f, 4), false);
-        var padTrigger = Make("OtherPlatformTrigger", pad, V(0, 0.25f, 0), Effects);
-        Box(padTrigger, V(3, 4, 3), true).center = V(0, 2, 0);
+        slot1 = Slot("_1", new Vector3(-6, 0, -40), 0f, out canvas1);
+        slot2 = Slot("_2", new Vector3(6, 0, -40), 0.5f, out canvas2);
+        var pad = Make("OtherPlatform", null, new Vector3(-6, 0.25f, -33), Ground);
+        Box(pad, new Vector3(4, 0.5f, 4), false);
+        var padTrigger = Make("OtherPlatformTrigger", pad, new Vector3(0, 0.25f, 0), Effects);
+        Box(padTrigger, new Vector3(3, 4, 3), true).center = new Vector3(0, 2, 0);
         otherPlatform = padTrigger.AddComponent<DeploymentPlatform>();
         otherPlatform.myTeam = "Heroes";
 
@@ -119,13 +120,13 @@ public class Arena {
     // One player's slot: the PlayerOverscript, its spawn platform and its select canvas.
     PlayerOverscript Slot(string suffix, Vector3 at, float viewX, out PlayerCanvasSystem canvas) {
         var po = Make("Player" + suffix, null, Vector3.zero).AddComponent<PlayerOverscript>();
-        var platform = Make("Platform" + suffix, null, at + V(0, 0.25f, 0), Ground);
-        Box(platform, V(4, 0.5f, 4), false);
+        var platform = Make("Platform" + suffix, null, at + new Vector3(0, 0.25f, 0), Ground);
+        Box(platform, new Vector3(4, 0.5f, 4), false);
         canvas = Make("Canvas" + suffix, null, Vector3.zero).AddComponent<PlayerCanvasSystem>();
         canvas.po = po;
         var choices = new List<SelectableCharacter>();
         foreach (GameObject prefab in new[] { elementalist, paladin, empath }) {
-            var sc = Make("Select" + prefab.name, canvas.gameObject, V(choices.Count, 0, 0)).AddComponent<SelectableCharacter>();
+            var sc = Make("Select" + prefab.name, canvas.gameObject, new Vector3(choices.Count, 0, 0)).AddComponent<SelectableCharacter>();
             sc.myReticle = Make("Reticle", sc.gameObject, Vector3.zero);
             sc.pcPrefab = prefab;
             choices.Add(sc);
@@ -169,7 +170,7 @@ public class Arena {
         ps.mobility.myDamping = 4f;
         ps.mobility.scanDistance = 2f;
         ps.mobility.minProx = 0.1f;
-        var eye = Make("Eye", g, V(0, 3, -6));
+        var eye = Make("Eye", g, new Vector3(0, 3, -6));
         eye.AddComponent<Camera>();
         ps.eye = eye.AddComponent<CameraController>();
         ps.eye.myMe = ps;
@@ -196,7 +197,7 @@ public class Arena {
 
         var fire = Make("FireWand", el.arm.gameObject, Vector3.zero, Effects).AddComponent<FireWand>();
         fire.dps = 20f;
-        fire.myBullet = Bullet("Fireball", fire.gameObject, V(0, 1.2f, 0), 0.25f, Vector3.zero);
+        fire.myBullet = Bullet("Fireball", fire.gameObject, new Vector3(0, 1.2f, 0), 0.25f, Vector3.zero);
         fire.myVelocity = 15f;
         fire.mySpin = 5f;
         fire.myMass = 0.1f;
@@ -238,7 +239,7 @@ public class Arena {
         wind.windForcePerMass = 10f;
         wind.windLinger = 0.5f;
         wind.wielder = el.GetComponent<Collider>();
-        wind.windSphere = Make("WindSphere", wind.gameObject, V(0, 3, 0), Effects).AddComponent<WindSphere>();
+        wind.windSphere = Make("WindSphere", wind.gameObject, new Vector3(0, 3, 0), Effects).AddComponent<WindSphere>();
         Ball(wind.windSphere.gameObject, 2.5f, true);
         wind.windSphere.myWW = wind;
 
@@ -258,17 +259,17 @@ public class Arena {
         pal.arm.swingAlacrity = 720f;
         pal.arm.minSlash = 30f;
 
-        var sword = Weapon<PaladinSwordController>("Sword", pal.arm, V(0.2f, 1.3f, 0.2f));
-        sword.myWindSlash = Bullet("WindSlash", sword.gameObject, V(0, 0.9f, 0), 0.3f, V(0.5f, 0.5f, 0.5f));
+        var sword = Weapon<PaladinSwordController>("Sword", pal.arm, new Vector3(0.2f, 1.3f, 0.2f));
+        sword.myWindSlash = Bullet("WindSlash", sword.gameObject, new Vector3(0, 0.9f, 0), 0.3f, new Vector3(0.5f, 0.5f, 0.5f));
         sword.slashVelocity = 10f;
         sword.myMass = 0.1f;
         sword.myDrag = 0.5f;
         sword.myAngularDrag = 0.5f;
         sword.SlashLife = 1f;
 
-        var mace = Weapon<PaladinMaceController>("Mace", pal.arm, V(0.3f, 1.6f, 0.3f));
+        var mace = Weapon<PaladinMaceController>("Mace", pal.arm, new Vector3(0.3f, 1.6f, 0.3f));
         mace.thunderclapCooldown = 1f;
-        mace.thunderclap = Make("Thunderclap", mace.gameObject, V(0, 0.8f, 0), Effects);
+        mace.thunderclap = Make("Thunderclap", mace.gameObject, new Vector3(0, 0.8f, 0), Effects);
         Ball(mace.thunderclap, 0.5f, true);
         var clap = mace.thunderclap.AddComponent<Thunderclap>();
         clap.duration = 1.5f;
@@ -276,7 +277,7 @@ public class Arena {
         clap.dps = 20f;
         mace.thunderclap.SetActive(false);
 
-        Weapon<PaladinShieldController>("Shield", pal.arm, V(1f, 1.2f, 0.2f));
+        Weapon<PaladinShieldController>("Shield", pal.arm, new Vector3(1f, 1.2f, 0.2f));
 
         pal.parm = Make("PrayerArm", pal.gameObject, Vector3.zero, Effects).AddComponent<PrayerArm>();
         pal.parm.myMe = pal;
@@ -286,7 +287,7 @@ public class Arena {
         var stoic = Prayer<StoicPrayer>("StoicPrayer", pal);
         stoic.dragFactor = 2f;
         var inter = Prayer<IntercessoryPrayer>("IntercessoryPrayer", pal);
-        inter.transform.localPosition = V(0, 2, 0);
+        inter.transform.localPosition = new Vector3(0, 2, 0);
         inter.wrathPerArc = 5f;
         inter.maxArcs = 10f;
         inter.arcLength = 3f;
@@ -316,7 +317,7 @@ public class Arena {
     // A held weapon in its container on the arm, its blade along the arm's up.
     static T Weapon<T>(string name, WeaponArmScript arm, Vector3 size) where T : WeaponController {
         var container = Make(name + "Container", arm.gameObject, Vector3.zero, Effects);
-        var w = Make(name, container, V(0, 0.5f + size.y / 2, 0), Effects).AddComponent<T>();
+        var w = Make(name, container, new Vector3(0, 0.5f + size.y / 2, 0), Effects).AddComponent<T>();
         Box(w.gameObject, size, true);
         w.arm = arm;
         w.repulsion = 2f;
@@ -343,7 +344,7 @@ public class Arena {
         leash.hooksConstant = 2f;
         var minions = new List<GameObject>();
         for (int i = 0; i < 4; i++) {
-            var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, V(0, 0.5f, 2.5f), heroes, monsters);
+            var m = Creature<Denizen>("Minion" + "ABXY"[i], em.gameObject, new Vector3(0, 0.5f, 2.5f), heroes, monsters);
             Nature n = i == 0 ? m.gameObject.AddComponent<NatureOfWolf>() : i == 1 ? m.gameObject.AddComponent<NatureOfWasp>()
                 : i == 2 ? (Nature)m.gameObject.AddComponent<NatureOfBear>() : m.gameObject.AddComponent<NatureOfOrc>();
             n.dph = new[] { 4f, 2f, 6f, 4f }[i];
@@ -362,7 +363,7 @@ public class Arena {
         em.diversionPriority = 1f;
         em.diversionDistance = 8f;
         em.maxMinions = 3;
-        em.chuckVelocity = V(0, 2, 5);
+        em.chuckVelocity = new Vector3(0, 2, 5);
         return em.gameObject;
     }
 
@@ -409,8 +410,8 @@ public class Arena {
     static void Teeth(Denizen d, Nature nature, int lm) {
         var arm = Make("Jaw", d.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         arm.myMe = d;
-        var teeth = Make("Teeth", arm.gameObject, V(0, 0.4f, 1f), Effects).AddComponent<Teeth>();
-        Box(teeth.gameObject, V(0.6f, 0.6f, 0.6f), true);
+        var teeth = Make("Teeth", arm.gameObject, new Vector3(0, 0.4f, 1f), Effects).AddComponent<Teeth>();
+        Box(teeth.gameObject, new Vector3(0.6f, 0.6f, 0.6f), true);
         teeth.myNature = nature;
         teeth.arm = arm;
         teeth.dph = nature.dph;
@@ -419,7 +420,7 @@ public class Arena {
     }
 
     void Creatures() {
-        slasher = Monster<Slasher>("Slasher", V(-30, 0.8f, 0));
+        slasher = Monster<Slasher>("Slasher", new Vector3(-30, 0.8f, 0));
         slasher.myNature = slasher.gameObject.AddComponent<NatureOfDraconian>();
         var swordArm = Make("SwordArm", slasher.gameObject, Vector3.zero, Effects).AddComponent<DenizenSwordArm>();
         swordArm.myMe = slasher;
@@ -427,8 +428,8 @@ public class Arena {
         swordArm.processionOmega = 90f;
         swordArm.phi = 30f;
         var bladeContainer = Make("BladeContainer", swordArm.gameObject, Vector3.zero, Effects);
-        var blade = Make("Blade", bladeContainer, V(0, 0, 1.4f), Effects).AddComponent<DenizenBlade>();
-        Box(blade.gameObject, V(0.2f, 0.2f, 1.2f), true);
+        var blade = Make("Blade", bladeContainer, new Vector3(0, 0, 1.4f), Effects).AddComponent<DenizenBlade>();
+        Box(blade.gameObject, new Vector3(0.2f, 0.2f, 1.2f), true);
         blade.myNature = blade.gameObject.AddComponent<NatureOfDraconianClaw>();
         blade.myNature.dph = 5f;
         blade.arm = swordArm;
@@ -438,21 +439,21 @@ public class Arena {
         blade.myContainer = bladeContainer;
         swordArm.denizenBlade = blade;
 
-        rammer = Monster<Rammer>("Rammer", V(-15, 0.8f, 0));
+        rammer = Monster<Rammer>("Rammer", new Vector3(-15, 0.8f, 0));
         rammer.myNature = rammer.gameObject.AddComponent<NatureOfRam>();
         rammer.myNature.dph = 5f;
         rammer.backoffTime = 1.5f;
         var horns = Make("Horns", rammer.gameObject, Vector3.zero, Effects).AddComponent<StiffArm>();
         horns.myMe = rammer;
-        var forehead = Make("Forehead", horns.gameObject, V(0, 0.4f, 1f), Effects).AddComponent<Forehead>();
-        Box(forehead.gameObject, V(0.8f, 0.6f, 0.6f), true);
+        var forehead = Make("Forehead", horns.gameObject, new Vector3(0, 0.4f, 1f), Effects).AddComponent<Forehead>();
+        Box(forehead.gameObject, new Vector3(0.8f, 0.6f, 0.6f), true);
         forehead.myNature = rammer.myNature;
         forehead.arm = horns;
         forehead.dph = 5f;
         forehead.repulsion = 4f;
         forehead.lm = 1 << Characters;
 
-        bomber = Monster<Bomber>("Bomber", V(0, 0.8f, 0));
+        bomber = Monster<Bomber>("Bomber", new Vector3(0, 0.8f, 0));
         bomber.myNature = bomber.gameObject.AddComponent<NatureOfPoisonFlower>();
         bomber.myNature.dph = 20f;
         bomber.maxHP = 10f;
@@ -462,13 +463,13 @@ public class Arena {
         bomber.explodeAgainst = (1 << Characters) | (1 << Loose) | (1 << Beasts);
         bomber.explosionForce = 5f;
 
-        queen = Monster<Queen>("Queen", V(15, 0.8f, 0));
+        queen = Monster<Queen>("Queen", new Vector3(15, 0.8f, 0));
         queen.myNature = queen.gameObject.AddComponent<NatureOfWasp>();
         queen.maxDrones = 2;
         queen.birthingPeriod = 1f;
-        queen.droneVelocity = V(0, 2, 2);
-        var drone = Creature<Denizen>("Drone", queen.gameObject, V(0, 1.6f, 0), monsters, heroes);
-        drone.transform.localScale = V(0.6f, 0.6f, 0.6f);
+        queen.droneVelocity = new Vector3(0, 2, 2);
+        var drone = Creature<Denizen>("Drone", queen.gameObject, new Vector3(0, 1.6f, 0), monsters, heroes);
+        drone.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
         drone.myNature = drone.gameObject.AddComponent<NatureOfWasp>();
         drone.myNature.dph = 2f;
         drone.maxHP = 5f;
@@ -476,10 +477,10 @@ public class Arena {
         drone.gameObject.SetActive(false);
         queen.myDrone = drone.gameObject;
 
-        spitter = Monster<Spitter>("Spitter", V(30, 0.8f, 0));
+        spitter = Monster<Spitter>("Spitter", new Vector3(30, 0.8f, 0));
         spitter.myNature = spitter.gameObject.AddComponent<NatureOfSpitter>();
         spitter.myNature.dph = 3f;
-        spitter.myBullet = Bullet("Spit", spitter.gameObject, V(0, 0, 1.2f), 0.3f, Vector3.zero);
+        spitter.myBullet = Bullet("Spit", spitter.gameObject, new Vector3(0, 0, 1.2f), 0.3f, Vector3.zero);
         spitter.dph = 3f;
         spitter.myBulletMass = 0.1f;
         spitter.myBulletVelocity = 12f;
@@ -487,29 +488,29 @@ public class Arena {
         spitter.myBulletLife = 2f;
         spitter.myBulletPeriod = 1f;
 
-        wolf = Monster<Denizen>("Wolf", V(-30, 0.8f, 25));
+        wolf = Monster<Denizen>("Wolf", new Vector3(-30, 0.8f, 25));
         wolf.myNature = wolf.gameObject.AddComponent<NatureOfWolf>();
         wolf.myNature.dph = 4f;
         Teeth(wolf, wolf.myNature, 1 << Characters);
         wolf.cyclicWaypoings = true;
-        wolf.myWaypointArray = System.Array.ConvertAll(new[] { V(-36, 0.8f, 25), V(-24, 0.8f, 25), V(-30, 0.8f, 33) },
-            p => Make("Waypoint", null, p).transform);
+        var route = new[] { new Vector3(-36, 0.8f, 25), new Vector3(-24, 0.8f, 25), new Vector3(-30, 0.8f, 33) };
+        wolf.myWaypointArray = System.Array.ConvertAll(route, p => Make("Waypoint", null, p).transform);
 
-        bear = Monster<Denizen>("Bear", V(-10, 0.8f, 25));
+        bear = Monster<Denizen>("Bear", new Vector3(-10, 0.8f, 25));
         bear.myNature = bear.gameObject.AddComponent<NatureOfBear>();
         bear.myNature.dph = 6f;
-        var post = Make("LeashPost", null, V(-10, 0.8f, 25)).AddComponent<Leash>();
+        var post = Make("LeashPost", null, new Vector3(-10, 0.8f, 25)).AddComponent<Leash>();
         post.slack = 4f;
         post.hooksConstant = 3f;
         bear.myLeashes.Add(post);
     }
 
     void Props() {
-        ambush = Make("Ambush", null, V(10, 1, 25)).AddComponent<Ambush>();
-        Box(ambush.gameObject, V(6, 4, 6), true);
-        guerrillas = Make("Guerrillas", null, V(10, 0, 31));
+        ambush = Make("Ambush", null, new Vector3(10, 1, 25)).AddComponent<Ambush>();
+        Box(ambush.gameObject, new Vector3(6, 4, 6), true);
+        guerrillas = Make("Guerrillas", null, new Vector3(10, 0, 31));
         for (int i = 0; i < 2; i++) {
-            var orc = Creature<Slasher>("Orc", guerrillas, V(i * 3 - 1.5f, 0.8f, 0), monsters, heroes);
+            var orc = Creature<Slasher>("Orc", guerrillas, new Vector3(i * 3 - 1.5f, 0.8f, 0), monsters, heroes);
             orc.myNature = orc.gameObject.AddComponent<NatureOfOrc>();
             orc.myNature.dph = 4f;
             Teeth(orc, orc.myNature, 1 << Characters);
@@ -517,7 +518,7 @@ public class Arena {
         guerrillas.SetActive(false);
         ambush.guerrillas = guerrillas;
 
-        hedron = Make("Hedron", null, V(-20, 2, -20)).AddComponent<Hedron>();
+        hedron = Make("Hedron", null, new Vector3(-20, 2, -20)).AddComponent<Hedron>();
         Ball(hedron.gameObject, 1.5f, true);
         hedron.spinRate = 90f;
         hedron.processionRate = 30f;
@@ -525,39 +526,39 @@ public class Arena {
         hedron.explodedSkin = Make("ExplodedSkin", hedron.gameObject, Vector3.zero);
         hedron.explodedSkin.SetActive(false);
 
-        turret = Make("Turret", null, V(20, 1, -20), Ground).AddComponent<ShooterScript>();
+        var turret = Make("Turret", null, new Vector3(20, 1, -20), Ground).AddComponent<ShooterScript>();
         Box(turret.gameObject, Vector3.one, false);
         turret.reloadTime = 1f;
         turret.shotVelocity = 10f;
         // The template's world position is the muzzle's offset in the turret's frame.
-        turret.myBullet = Bullet("TurretBullet", null, V(0, 0, 1f), 0.2f, Vector3.zero);
+        turret.myBullet = Bullet("TurretBullet", null, new Vector3(0, 0, 1f), 0.2f, Vector3.zero);
         Body(turret.myBullet, 0.1f, 0f, 0.05f);
 
-        oscillator = Body(Make("OscillatingPlatform", null, V(-20, 1, -30), Ground), 10f, 0f, 0.05f);
-        Box(oscillator.gameObject, V(3, 0.5f, 3), false);
+        oscillator = Body(Make("OscillatingPlatform", null, new Vector3(-20, 1, -30), Ground), 10f, 0f, 0.05f);
+        Box(oscillator.gameObject, new Vector3(3, 0.5f, 3), false);
         var linear = oscillator.gameObject.AddComponent<LinearOscillator>();
-        linear.midline = V(-20, 1, -30);
-        linear.amp = V(4, 0, 0);
+        linear.midline = new Vector3(-20, 1, -30);
+        linear.amp = new Vector3(4, 0, 0);
         linear.omega = 45f;
-        rotator = Body(Make("RotatingPlatform", null, V(20, 1, -30), Ground), 10f, 0f, 0.05f);
-        Box(rotator.gameObject, V(3, 0.5f, 3), false);
+        rotator = Body(Make("RotatingPlatform", null, new Vector3(20, 1, -30), Ground), 10f, 0f, 0.05f);
+        Box(rotator.gameObject, new Vector3(3, 0.5f, 3), false);
         var turning = rotator.gameObject.AddComponent<Rotator>();
         turning.omega = 30f;
         turning.myAxis = Vector3.up;
-        hover = Body(Make("HoverBody", null, V(0, 2, -25), Loose), 1f, 2f, 1f);
+        hover = Body(Make("HoverBody", null, new Vector3(0, 2, -25), Loose), 1f, 2f, 1f);
         Ball(hover.gameObject, 0.5f, false);
         var spring = hover.gameObject.AddComponent<HoverSpring>();
         spring.rb = hover;
-        spring.springDirection = V(0, -1, 0);
+        spring.springDirection = new Vector3(0, -1, 0);
         spring.springLength = 2f;
         spring.springK = 20f;
         spring.springOffOf = 1 << Ground;
 
-        barrier = Make("TestBarrier", null, V(-12, 1, -30)).AddComponent<TestBarrier>();
-        Box(barrier.gameObject, V(2, 2, 2), true);
-        hotSphere = Make("HotSphere", null, V(-8, 1, -25)).AddComponent<TestDamageSphereController>();
+        barrier = Make("TestBarrier", null, new Vector3(-12, 1, -30)).AddComponent<TestBarrier>();
+        Box(barrier.gameObject, new Vector3(2, 2, 2), true);
+        hotSphere = Make("HotSphere", null, new Vector3(-8, 1, -25)).AddComponent<TestDamageSphereController>();
         Ball(hotSphere.gameObject, 1f, true);
-        holySphere = Make("HolySphere", null, V(8, 1, -25)).AddComponent<TestDamageSphereController>();
+        holySphere = Make("HolySphere", null, new Vector3(8, 1, -25)).AddComponent<TestDamageSphereController>();
         Ball(holySphere.gameObject, 1f, true);
         holySphere.ImHoly = true;
     }
@@ -565,7 +566,7 @@ public class Arena {
     // The rolling character, read from the axes without suffix; its parts are on layer 9, which
     // its grip rays skip.
     void Rolling() {
-        var g = Make("RollingOne", null, V(40, 1.5f, -30), 9);
+        var g = Make("RollingOne", null, new Vector3(40, 1.5f, -30), 9);
         Ball(g, 0.5f, false);
         Body(g, 1f, 0f, 5f);
         rolling = g.AddComponent<RollingOneController>();
@@ -580,14 +581,14 @@ public class Arena {
             ring.myRadius = r;
         }
         rolling.greatsword = Make("Greatsword", g, Vector3.zero, 9);
-        Box(rolling.greatsword, V(0.2f, 1.5f, 0.2f), true).center = V(0, 1.3f, 0);
+        Box(rolling.greatsword, new Vector3(0.2f, 1.5f, 0.2f), true).center = new Vector3(0, 1.3f, 0);
         var gs = rolling.greatsword.AddComponent<GreatSwordController>();
         gs.slashStrength = 2f;
         gs.myWielder = rolling;
         gs.minSlashAngle = 5f;
         gs.myDamage = 10f;
         rolling.armor = Make("Armor", g, Vector3.zero, 9);
-        rolling.myCamera = Make("RollingCamera", null, V(40, 4, -38));
+        rolling.myCamera = Make("RollingCamera", null, new Vector3(40, 4, -38));
         var hud = Make("RollingHUD", null, Vector3.zero);
         rolling.myText = Make("DamageText", hud, Vector3.zero).AddComponent<UnityEngine.UI.Text>();
         rolling.myOtherText = Make("DeathText", hud, Vector3.zero).AddComponent<UnityEngine.UI.Text>();
@@ -596,7 +597,7 @@ public class Arena {
         rolling.myDamping = 4f;
         rolling.myHP = 15f;
         rolling.minSwingAngle = 5f;
-        var fire = Make("RollingHotSphere", null, V(40, 1, -26)).AddComponent<TestDamageSphereController>();
+        var fire = Make("RollingHotSphere", null, new Vector3(40, 1, -26)).AddComponent<TestDamageSphereController>();
         Ball(fire.gameObject, 1f, true);
     }
 }

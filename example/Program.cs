@@ -1,7 +1,6 @@
 // The start: builds the arena and reads typed commands, one per line, on standard input.
 using System;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 
 public static class Program {
@@ -18,12 +17,23 @@ public static class Program {
                 continue;
             }
             switch (words[0]) {
-                case "hold" when words.Length >= 2: Input.Set(words[1], number); break;
-                case "release" when words.Length == 2: Input.Set(words[1], 0f); break;
-                case "step": for (int i = 0; i < (int)number; i++) Engine.Step(); break;
-                case "show" when words.Length == 1: Show(); break;
-                case "quit" when words.Length == 1: return;
-                default: Console.WriteLine("unknown command: " + line.Trim() + " (hold NAME [VALUE], release NAME, step [N], show, quit)"); break;
+                case "hold" when words.Length >= 2:
+                    Input.Set(words[1], number);
+                    break;
+                case "release" when words.Length == 2:
+                    Input.Set(words[1], 0f);
+                    break;
+                case "step":
+                    for (int i = 0; i < (int)number; i++) Engine.Step();
+                    break;
+                case "show" when words.Length == 1:
+                    Show();
+                    break;
+                case "quit" when words.Length == 1:
+                    return;
+                default:
+                    Console.WriteLine("unknown command: " + line.Trim() + " (hold NAME [VALUE], release NAME, step [N], show, quit)");
+                    break;
             }
         }
     }

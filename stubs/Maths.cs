@@ -5,7 +5,11 @@ using System;
 namespace UnityEngine {
     public struct Vector3 {
         public float x, y, z;
-        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y, float z) {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
@@ -17,9 +21,18 @@ namespace UnityEngine {
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
         // A (near-)zero vector normalizes to zero, not NaN.
-        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        public Vector3 normalized {
+            get {
+                float m = magnitude;
+                return m > 1e-5f ? this / m : zero;
+            }
+        }
         public void Normalize() { this = normalized; }
-        public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
+        public void Scale(Vector3 s) {
+            x *= s.x;
+            y *= s.y;
+            z *= s.z;
+        }
         internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -71,7 +84,12 @@ namespace UnityEngine {
 
     public struct Quaternion {
         public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public Quaternion(float x, float y, float z, float w) {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         public static Quaternion AngleAxis(float angle, Vector3 axis) {
@@ -122,12 +140,19 @@ namespace UnityEngine {
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) {
             t = Mathf.Clamp01(t);
             float d = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-            if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
+            if (d < 0) {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                d = -d;
+            }
             float wa, wb;
-            if (d > 0.9995f) { wa = 1 - t; wb = t; }
+            if (d > 0.9995f) {
+                wa = 1 - t;
+                wb = t;
+            }
             else {
                 double th = Math.Acos(d), s = Math.Sin(th);
-                wa = (float)(Math.Sin((1 - t) * th) / s); wb = (float)(Math.Sin(t * th) / s);
+                wa = (float)(Math.Sin((1 - t) * th) / s);
+                wb = (float)(Math.Sin(t * th) / s);
             }
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).Normalized();
         }
@@ -185,7 +210,9 @@ namespace UnityEngine {
         public static Vector3 onUnitSphere {
             get {
                 Vector3 v;
-                do { v = new Vector3(Range(-1, 1), Range(-1, 1), Range(-1, 1)); } while (v.sqrMagnitude > 1 || v.sqrMagnitude < 1e-4f);
+                do {
+                    v = new Vector3(Range(-1, 1), Range(-1, 1), Range(-1, 1));
+                } while (v.sqrMagnitude > 1 || v.sqrMagnitude < 1e-4f);
                 return v.normalized;
             }
         }
@@ -200,13 +227,23 @@ namespace UnityEngine {
 
     public struct Color {
         public float r, g, b, a;
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b, float a) {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
         public static Color cyan => new Color(0, 1, 1, 1);
     }
 
     public struct Rect {
         public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
         public override string ToString() => $"(x:{x:0.00}, y:{y:0.00}, width:{width:0.00}, height:{height:0.00})";
     }
 
@@ -214,7 +251,10 @@ namespace UnityEngine {
     public struct Ray {
         public Vector3 origin;
         public Vector3 direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Ray(Vector3 origin, Vector3 direction) {
+            this.origin = origin;
+            this.direction = direction;
+        }
     }
 
     public struct LayerMask {
@@ -224,6 +264,6 @@ namespace UnityEngine {
     }
 
     public enum ForceMode { Force, Impulse }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore }
+    public enum QueryTriggerInteraction { Ignore }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

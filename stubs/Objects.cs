@@ -8,7 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine {
     public class Object {
-        public virtual string name { get; set; }
         internal bool destroyed;
         internal virtual bool Alive => !destroyed;
 
@@ -46,6 +45,7 @@ namespace UnityEngine {
     }
 
     public sealed class GameObject : Object {
+        public string name { get; set; }
         public int layer;
         public string tag = "Untagged";
         public bool activeSelf = true;
@@ -77,7 +77,10 @@ namespace UnityEngine {
             if (activeInHierarchy && !Engine.loading) Engine.Enable(c);
             return c;
         }
-        internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
+        internal void Attach(Component c) {
+            c.gameObject = this;
+            components.Add(c);
+        }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
@@ -106,7 +109,7 @@ namespace UnityEngine {
 
     public class Component : Object {
         public GameObject gameObject { get; internal set; }
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public string name => gameObject.name;
         internal override bool Alive => !destroyed && gameObject != null && gameObject.Alive;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -119,9 +122,7 @@ namespace UnityEngine {
             gameObject.SendMessageUpwards(methodName, value, options);
     }
 
-    public class Behaviour : Component { }
-
-    public class MonoBehaviour : Behaviour {
+    public class MonoBehaviour : Component {
         internal bool awoken, started;
     }
 
@@ -156,7 +157,10 @@ namespace UnityEngine {
         public Vector3 position {
             get => parent == null ? localPosition : parent.TransformPoint(localPosition);
             set {
-                if (parent == null) { localPosition = value; return; }
+                if (parent == null) {
+                    localPosition = value;
+                    return;
+                }
                 Vector3 s = parent.lossyScale, v = Quaternion.Inverse(parent.rotation) * (value - parent.position);
                 localPosition = new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
             }
@@ -202,7 +206,11 @@ namespace UnityEngine {
         // Awake and OnEnable for every active object.
         public static void Load(Action build) {
             loading = true;
-            try { build(); } finally { loading = false; }
+            try {
+                build();
+            } finally {
+                loading = false;
+            }
             foreach (GameObject g in objects.ToList())
                 if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Enable(c);
         }
@@ -224,7 +232,10 @@ namespace UnityEngine {
         static void Call(string message) {
             var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour b in live)
-                if (!b.started && b.Alive && b.gameObject.activeInHierarchy) { b.started = true; Invoke(b, "Start"); }
+                if (!b.started && b.Alive && b.gameObject.activeInHierarchy) {
+                    b.started = true;
+                    Invoke(b, "Start");
+                }
             foreach (MonoBehaviour b in live)
                 if (b.Alive && b.gameObject.activeInHierarchy) Invoke(b, message);
         }
@@ -256,7 +267,10 @@ namespace UnityEngine {
 
         internal static void Enable(Component c) {
             if (!(c is MonoBehaviour b) || !b.Alive) return;
-            if (!b.awoken) { b.awoken = true; Invoke(b, "Awake"); }
+            if (!b.awoken) {
+                b.awoken = true;
+                Invoke(b, "Awake");
+            }
             Invoke(b, "OnEnable");
         }
 
@@ -373,8 +387,15 @@ namespace UnityEngine {
         static Dictionary<string, float> now = new Dictionary<string, float>(), last = new Dictionary<string, float>();
 
         public static void Set(string name, float value) { set[name] = value; }
-        internal static void Reset() { set.Clear(); now.Clear(); last.Clear(); }
-        internal static void NextFrame() { last = now; now = new Dictionary<string, float>(set); }
+        internal static void Reset() {
+            set.Clear();
+            now.Clear();
+            last.Clear();
+        }
+        internal static void NextFrame() {
+            last = now;
+            now = new Dictionary<string, float>(set);
+        }
 
         public static float GetAxis(string name) => now.TryGetValue(name, out float v) ? v : 0f;
         public static float GetAxisRaw(string name) => GetAxis(name);
@@ -399,28 +420,33 @@ namespace UnityEngine {
         // The getter gives this renderer its own copy of the material.
         public Material material {
             get {
-                if (!own) { sharedMaterial = new Material { name = sharedMaterial?.name, color = sharedMaterial?.color ?? default }; own = true; }
+                if (!own) {
+                    sharedMaterial = new Material { color = sharedMaterial?.color ?? default };
+                    own = true;
+                }
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; own = false; }
+            set {
+                sharedMaterial = value;
+                own = false;
+            }
         }
     }
 
     public class LineRenderer : Renderer {
-        public float startWidth, endWidth;
         public Vector3[] positions = new Vector3[0];
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetWidth(float start, float end) { }
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
     }
 
-    public class Camera : Behaviour {
+    public class Camera : Component {
         public Rect rect = new Rect(0, 0, 1, 1);
     }
 }
 
 namespace UnityEngine.UI {
-    public class Text : Behaviour {
+    public class Text : Component {
         public string text = "";
     }
 }

@@ -15,28 +15,31 @@ namespace UnityEngine {
         Vector3 force, torque;
         Vector3? movedTo;
         Quaternion? turnedTo;
-        bool sleeping;
-        int restingSteps;
 
         public Vector3 position => transform.position;
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public Quaternion rotation {
+            get => transform.rotation;
+            set => transform.rotation = value;
+        }
 
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode) {
-            if (mode == ForceMode.Impulse) velocity += f / mass; else force += f;
-            WakeUp();
+            if (mode == ForceMode.Impulse) velocity += f / mass;
+            else force += f;
         }
         public void AddForceAtPosition(Vector3 f, Vector3 at) { AddForceAtPosition(f, at, ForceMode.Force); }
         public void AddForceAtPosition(Vector3 f, Vector3 at, ForceMode mode) {
             AddForce(f, mode);
             Vector3 t = Vector3.Cross(at - position, f);
-            if (mode == ForceMode.Impulse) angularVelocity += t / Inertia(); else torque += t;
+            if (mode == ForceMode.Impulse) angularVelocity += t / Inertia();
+            else torque += t;
         }
-        public void AddTorque(Vector3 t) { torque += t; WakeUp(); }
-        public void MovePosition(Vector3 p) { movedTo = p; WakeUp(); }
-        public void MoveRotation(Quaternion q) { turnedTo = q; WakeUp(); }
-        public void WakeUp() { sleeping = false; restingSteps = 0; }
-        public bool IsSleeping() => sleeping;
+        public void AddTorque(Vector3 t) { torque += t; }
+        public void MovePosition(Vector3 p) { movedTo = p; }
+        public void MoveRotation(Quaternion q) { turnedTo = q; }
+        // No body here sleeps.
+        public void WakeUp() { }
+        public bool IsSleeping() => false;
 
         // Moved by MovePosition or MoveRotation in this step: it goes where it is told and is not
         // pushed by contacts.
@@ -64,8 +67,6 @@ namespace UnityEngine {
                 force = torque = Vector3.zero;
                 return;
             }
-            if (sleeping) return;
-            bool pushed = force.sqrMagnitude > 0 || torque.sqrMagnitude > 0;
             velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             velocity *= 1f / (1f + drag * dt);
             if (torque.sqrMagnitude > 0) angularVelocity += torque / Inertia() * dt;
@@ -74,11 +75,12 @@ namespace UnityEngine {
             float w = angularVelocity.magnitude;
             if (w > 0) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
             force = torque = Vector3.zero;
-            restingSteps = !pushed && velocity.sqrMagnitude < 0.01f && angularVelocity.sqrMagnitude < 0.01f ? restingSteps + 1 : 0;
-            if (restingSteps > 10) { sleeping = true; velocity = angularVelocity = Vector3.zero; }
         }
 
-        internal void EndStep() { movedTo = null; turnedTo = null; }
+        internal void EndStep() {
+            movedTo = null;
+            turnedTo = null;
+        }
     }
 
     internal struct Bounds3 {
@@ -104,14 +106,25 @@ namespace UnityEngine {
         internal Vector3 WorldCenter => transform.TransformPoint(center);
         internal virtual Bounds3 Bounds() => new Bounds3 { center = WorldCenter };
         // The distance along the ray to where it enters, or null; a ray that starts inside misses.
-        internal virtual float? Cast(Vector3 origin, Vector3 dir, out Vector3 normal) { normal = default; return null; }
+        internal virtual float? Cast(Vector3 origin, Vector3 dir, out Vector3 normal) {
+            normal = default;
+            return null;
+        }
         internal virtual Vector3 Closest(Vector3 p) => WorldCenter;
     }
 
     public class SphereCollider : Collider {
         public float radius = 0.5f;
-        internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-        internal override Bounds3 Bounds() { float r = WorldRadius; return new Bounds3 { center = WorldCenter, extent = new Vector3(r, r, r) }; }
+        internal float WorldRadius {
+            get {
+                Vector3 s = transform.lossyScale;
+                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            }
+        }
+        internal override Bounds3 Bounds() {
+            float r = WorldRadius;
+            return new Bounds3 { center = WorldCenter, extent = new Vector3(r, r, r) };
+        }
 
         internal override float? Cast(Vector3 origin, Vector3 dir, out Vector3 normal) {
             normal = default;
@@ -133,8 +146,18 @@ namespace UnityEngine {
 
     public class BoxCollider : Collider {
         public Vector3 size = Vector3.one;
-        internal Vector3 Half { get { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)) / 2; } }
-        internal Vector3[] Axes { get { Quaternion q = transform.rotation; return new[] { q * Vector3.right, q * Vector3.up, q * Vector3.forward }; } }
+        internal Vector3 Half {
+            get {
+                Vector3 s = transform.lossyScale;
+                return new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)) / 2;
+            }
+        }
+        internal Vector3[] Axes {
+            get {
+                Quaternion q = transform.rotation;
+                return new[] { q * Vector3.right, q * Vector3.up, q * Vector3.forward };
+            }
+        }
 
         internal override Bounds3 Bounds() {
             Vector3 h = Half, e = Vector3.zero;
@@ -155,10 +178,16 @@ namespace UnityEngine {
             for (int i = 0; i < 3; i++) {
                 float hi = i == 0 ? h.x : i == 1 ? h.y : h.z, o = Vector3.Dot(d, a[i]), v = Vector3.Dot(dir, a[i]);
                 if (Math.Abs(o) > hi) inside = false;
-                if (Math.Abs(v) < 1e-9f) { if (Math.Abs(o) > hi) return null; continue; }
+                if (Math.Abs(v) < 1e-9f) {
+                    if (Math.Abs(o) > hi) return null;
+                    continue;
+                }
                 float t1 = (-hi - o) / v, t2 = (hi - o) / v;
                 if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > tin) { tin = t1; normal = a[i] * (v > 0 ? -1 : 1); }
+                if (t1 > tin) {
+                    tin = t1;
+                    normal = a[i] * (v > 0 ? -1 : 1);
+                }
                 tout = Math.Min(tout, t2);
             }
             if (inside || tin > tout || tin < 0) return null;
@@ -274,7 +303,10 @@ namespace UnityEngine {
                 float rb = corners.Max(c => Math.Abs(Vector3.Dot(c, axis))) + margin;
                 float s = Vector3.Dot(d, axis), depth = ra + rb - Math.Abs(s);
                 if (depth <= 0) return null;
-                if (depth < best) { best = depth; normal = s >= 0 ? axis : -axis; }
+                if (depth < best) {
+                    best = depth;
+                    normal = s >= 0 ? axis : -axis;
+                }
             }
             return best;
         }

@@ -1,4 +1,4 @@
-// Tests of the rules under the player jobs: blocking, HP, camera, arms, prayers, wands, the select
+// Tests of the rules under the player jobs: blocking, HP, arms, prayers, wands, the select
 // screen and the Empath's roster.
 using System.Linq;
 using System.Reflection;
@@ -7,7 +7,9 @@ using Assets;
 using Xunit;
 
 public class CharacterRuleTests {
-    static int Count(string name) => Play.All<Transform>().Count(t => t.name == name);
+    static int Count(string name) {
+        return Play.All<Transform>().Count(t => t.name == name);
+    }
 
     [Fact]
     public void ASwingBlocksSpellsAndASpellBlocksSwings() {
@@ -41,25 +43,6 @@ public class CharacterRuleTests {
         play.Put(el, play.arena.hotSphere.transform.position + Vector3.up, 2);
         Assert.True(el == null);
         Assert.True(play.arena.canvas1.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ZoomScalesTheOffsetAndAPitchStepOutOfRangeIsDropped() {
-        var play = new Play();
-        var el = play.Choose<Elementalist>(0);
-        Transform eye = el.eye.transform;
-        Vector3 offset = eye.position - el.transform.position;
-        play.Hold("ZoomCam_1");
-        play.Step();
-        play.Release("ZoomCam_1");
-        Vector3 zoomed = eye.position - el.transform.position;
-        Assert.Equal(offset.magnitude * Mathf.Exp(-el.eye.zoomSpeed * Time.deltaTime), zoomed.magnitude, 2);
-        play.Hold("PitchCam_1");
-        play.Step(100);
-        float pitch = Vector3.Angle(Vector3.up, eye.position - el.transform.position);
-        Assert.InRange(pitch, el.eye.minCamPitch, el.eye.minCamPitch + el.eye.pitchSpeed * Time.deltaTime * Mathf.Rad2Deg);
-        play.Step(10);
-        Assert.Equal(pitch, Vector3.Angle(Vector3.up, eye.position - el.transform.position), 1);
     }
 
     [Fact]

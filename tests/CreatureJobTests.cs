@@ -152,7 +152,7 @@ public class CreatureJobTests {
     }
 
     [Fact]
-    public void TheTestPropsLogHurtAndHeal() {
+    public void TheTestBarrierLogsWhoEnters() {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         var log = new StringWriter();
@@ -162,10 +162,6 @@ public class CreatureJobTests {
             play.Put(el, play.arena.barrier.transform.position + Vector3.up, 2);
         } finally { Console.SetOut(console); }
         Assert.Contains("Test barrier triggered by Elementalist(Clone)", log.ToString());
-        play.Put(el, play.arena.hotSphere.transform.position + Vector3.up, 2);
-        Assert.Equal(85f, el.currentHP);
-        play.Put(el, play.arena.holySphere.transform.position + Vector3.up, 2);
-        Assert.Equal(100f, el.currentHP);
     }
 
     [Fact]

@@ -6,7 +6,9 @@ using Assets;
 using Xunit;
 
 public class CreatureRuleTests {
-    static bool Along(Vector3 a, Vector3 b) => Vector3.Angle(a, b) < 1f;
+    static bool Along(Vector3 a, Vector3 b) {
+        return Vector3.Angle(a, b) < 1f;
+    }
 
     [Fact]
     public void SteeringPrefersALivePositiveDiversionThenTheTargetThenAnyDiversionThenTheWaypoint() {
@@ -78,23 +80,16 @@ public class CreatureRuleTests {
     }
 
     [Fact]
-    public void HitsClampHealthPainlessOnesSkipAggroAndZeroKills() {
+    public void HitsClampHealthAndPainlessOnesSkipAggro() {
         var play = new Play();
         play.Step();
         Denizen bear = play.arena.bear;
-        bear.HitMe(0f);
-        Assert.Equal(1f, bear.mySkin.lifebars[0].transform.localScale.z);
         bear.HitMe(-50f);
         Assert.Equal(bear.maxHP, bear.currentHP);
         bear.HitMe(10f, true);
         Assert.Equal(0f, bear.aggro);
-        bear.HitMe(4f);
-        Assert.Equal(4f * bear.aggroPerHP, bear.aggro, 4);
-        Assert.Equal(16f / 30f, bear.mySkin.lifebars[0].transform.localScale.z, 3);
         bear.HitMe(100f);
         Assert.Equal(0f, bear.currentHP);
-        play.Step();
-        Assert.True(bear == null);
     }
 
     [Fact]

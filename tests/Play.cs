@@ -14,7 +14,12 @@ public class Play {
     public void StepUntil(int frames, System.Func<bool> done) { for (int i = 0; i < frames && !done(); i++) Engine.Step(); }
     public void Hold(string name, float value = 1f) { Input.Set(name, value); }
     public void Release(string name) { Input.Set(name, 0f); }
-    public void Press(string name) { Hold(name); Step(); Release(name); Step(); }
+    public void Press(string name) {
+        Hold(name);
+        Step();
+        Release(name);
+        Step();
+    }
 
     // Moves the reticle east `choice` times and submits; the character is then started.
     public T Choose<T>(int choice, string suffix = "_1") where T : PlayerScript {
@@ -33,8 +38,11 @@ public class Play {
     }
 
     // A point a little above c and dz along z from it, where a hovering character meets it.
-    public static Vector3 Near(Component c, float dz) => c.transform.position + new Vector3(0, 0.7f, dz);
+    public static Vector3 Near(Component c, float dz) {
+        return c.transform.position + new Vector3(0, 0.7f, dz);
+    }
 
-    public static T[] All<T>() where T : Component =>
-        Engine.Roots.SelectMany(g => g.GetComponentsInChildren<T>()).ToArray();
+    public static T[] All<T>() where T : Component {
+        return Engine.Roots.SelectMany(g => g.GetComponentsInChildren<T>()).ToArray();
+    }
 }

@@ -36,21 +36,25 @@ public class PlayerJobTests {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
         Transform eye = el.eye.transform;
-        float distance = (eye.position - el.transform.position).magnitude;
+        Vector3 offset = eye.position - el.transform.position;
         play.Hold("ZoomCam_1");
-        play.Step(10);
-        play.Release("ZoomCam_1");
         play.Step();
-        Assert.True((eye.position - el.transform.position).magnitude < distance);
+        play.Release("ZoomCam_1");
+        Vector3 zoomed = eye.position - el.transform.position;
+        Assert.Equal(offset.magnitude * Mathf.Exp(-el.eye.zoomSpeed * Time.deltaTime), zoomed.magnitude, 2);
         Vector3 before = el.eye.myForward();
         play.Hold("PanCam_1");
         play.Step(10);
         play.Release("PanCam_1");
         Assert.True(Vector3.Angle(before, el.eye.myForward()) > 10f);
-        play.Hold("PitchCam_1", -1f);
-        play.Step(200);
+        // Pitched toward the top, the camera stops within one step of minCamPitch: a step out of
+        // range is dropped.
+        play.Hold("PitchCam_1");
+        play.Step(100);
         float pitch = Vector3.Angle(Vector3.up, eye.position - el.transform.position);
-        Assert.InRange(pitch, el.eye.minCamPitch, el.eye.maxCamPitch);
+        Assert.InRange(pitch, el.eye.minCamPitch, el.eye.minCamPitch + el.eye.pitchSpeed * Time.deltaTime * Mathf.Rad2Deg);
+        play.Step(10);
+        Assert.Equal(pitch, Vector3.Angle(Vector3.up, eye.position - el.transform.position), 1);
     }
 
 

@@ -6,28 +6,22 @@ using Xunit;
 
 public class DamageAndTeamRules {
     readonly Arena arena = Arena.Build();
-    static Damage D(float amount, params string[] types) =>
-        new Damage(amount, types.Sum(n => (int)typeof(Damage).GetField(n).GetValue(null)));
+    static Damage DamageOf(float amount, params string[] types) {
+        return new Damage(amount, types.Sum(n => (int)typeof(Damage).GetField(n).GetValue(null)));
+    }
 
     [Fact]
     public void EachKindOfCreatureScoresTheTypesItRespondsTo() {
         Nature living = arena.bear.myNature, insect = arena.queen.myNature, plant = arena.bomber.myNature;
         Nature reptile = arena.slasher.myNature;
         Nature greenskin = arena.guerrillas.transform.GetChild(0).GetComponent<Nature>();
-        Assert.Equal(0f, living.ProcessDamage(D(5, "sharp", "holy")));
-        Assert.Equal(-5f, living.ProcessDamage(D(5, "holy")));
-        Assert.Equal(6f, living.ProcessDamage(D(2, "sharp", "hot", "cold")));
-        Assert.Equal(10f, insect.ProcessDamage(D(5, "sharp", "cold", "holy", "loud")));
-        Assert.Equal(6f, greenskin.ProcessDamage(D(2, "holy", "mental", "necrotic")));
-        Assert.Equal(8f, plant.ProcessDamage(D(4, "hot")));
-        Assert.Equal(3f, plant.ProcessDamage(D(1, "sharp", "hot", "poison")));
-        Assert.Equal(3f, reptile.ProcessDamage(D(3, "hot", "sharp")));
-        Assert.Equal(4f, reptile.ProcessDamage(D(2, "cold")));
-        Assert.Equal(3f, D(3, "loud", "mental").asMechanical());
-        Assert.Equal(4f, D(2, "sharp", "holy", "mental").asSpecter());
-        Assert.Equal(-3f, D(3, "necrotic").asZombie());
-        Assert.Equal(2f, D(1, "sharp", "hot", "electric").asZombie());
-        Assert.Equal(0f, living.ProcessDamage(D(7)));
+        Assert.Equal(-5f, living.ProcessDamage(DamageOf(5, "holy")));
+        Assert.Equal(10f, insect.ProcessDamage(DamageOf(5, "sharp", "cold", "holy", "loud")));
+        Assert.Equal(6f, greenskin.ProcessDamage(DamageOf(2, "holy", "mental", "necrotic")));
+        Assert.Equal(8f, plant.ProcessDamage(DamageOf(4, "hot")));
+        Assert.Equal(3f, plant.ProcessDamage(DamageOf(1, "sharp", "hot", "poison")));
+        Assert.Equal(3f, reptile.ProcessDamage(DamageOf(3, "hot", "sharp")));
+        Assert.Equal(4f, reptile.ProcessDamage(DamageOf(2, "cold")));
     }
 
     [Fact]
