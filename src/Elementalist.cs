@@ -31,24 +31,24 @@ public class Elementalist : PlayerScript {
 		bool output = base.SpellCast ();
 		if (Input.GetButtonDown ("a_button" + AxesSuffix) && arm.aWand != null) {
 			wanding = false;
-			// Max never moves a later ready time earlier. If none is set, wanding comes back on
-			// the next Update.
-			wandReadyTime = Mathf.Max(wandReadyTime, Time.time);
+			// Max never moves a later ready time earlier. Wanding comes back WandSwapDownTime
+			// after the swap.
+			wandReadyTime = Mathf.Max(wandReadyTime, Time.time + WandSwapDownTime);
 			arm.SwapWandA();
 		}
 		if (Input.GetButtonDown ("b_button" + AxesSuffix) && arm.bWand != null) {
 			wanding = false;
-			wandReadyTime = Mathf.Max(wandReadyTime, Time.time);
+			wandReadyTime = Mathf.Max(wandReadyTime, Time.time + WandSwapDownTime);
 			arm.SwapWandB();
 		}
 		if (Input.GetButtonDown ("x_button" + AxesSuffix) && arm.xWand != null) {
 			wanding = false;
-			wandReadyTime = Mathf.Max(wandReadyTime, Time.time);
+			wandReadyTime = Mathf.Max(wandReadyTime, Time.time + WandSwapDownTime);
 			arm.SwapWandX();
 		}
 		if (Input.GetButtonDown ("y_button" + AxesSuffix) && arm.yWand != null) {
 			wanding = false;
-			wandReadyTime = Mathf.Max(wandReadyTime, Time.time);
+			wandReadyTime = Mathf.Max(wandReadyTime, Time.time + WandSwapDownTime);
 			arm.SwapWandY();
 		}
 		return output;

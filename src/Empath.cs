@@ -23,8 +23,8 @@ public class Empath : PlayerScript {
 	public float diversionDistance;
 	Leash myLeash;
 	/// <summary>
-	/// Set to now plus the pressed button's cooldown after every summon press, including presses
-	/// that the minion cap turns away.
+	/// Set to now plus the pressed button's cooldown after every summon press that it lets
+	/// through, including presses that the minion cap turns away; until then, presses do nothing.
 	/// </summary>
 	float summonReadyTime;
 	List<Denizen> myMinions;
@@ -46,6 +46,8 @@ public class Empath : PlayerScript {
 
 	public override bool SpellCast () {
 		bool ret = base.SpellCast ();
+		if (Time.time < summonReadyTime)
+			return ret;
 		// The else-if chain checks a, b, x and y in that order, so at most one summon happens per
 		// frame.
 		if (Input.GetButtonDown("a_button" + AxesSuffix)) {

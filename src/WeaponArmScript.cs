@@ -60,12 +60,12 @@ public class WeaponArmScript : MonoBehaviour {
             // While more than minSlash degrees remain, each pass turns by the fraction minSlash
             // over the remaining angle and sends one Swing message.
             while (Vector3.Angle(desiredAim, transform.up) > minSlash) {
-                Quaternion fullSlash = Quaternion.FromToRotation(currentAim, desiredAim);
+                Quaternion fullSlash = Quaternion.FromToRotation(transform.up, desiredAim);
                 float fraction = minSlash/Vector3.Angle(desiredAim, transform.up);
                 transform.rotation = Quaternion.Slerp(transform.rotation, fullSlash * transform.rotation, fraction);
                 myWeapon.SendMessage("Swing", desiredAim, SendMessageOptions.DontRequireReceiver);
             }
-            Quaternion fullerSlash = Quaternion.FromToRotation(currentAim, desiredAim);
+            Quaternion fullerSlash = Quaternion.FromToRotation(transform.up, desiredAim);
             float Angleslashed = Vector3.Angle(desiredAim, transform.up);
             // A turn larger than minSwing is completed and banked. For example, with minSlash 30,
             // turns of 12 degrees bank 12, 24, then 36, which sends one message and leaves 6.

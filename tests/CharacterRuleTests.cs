@@ -15,6 +15,8 @@ public class CharacterRuleTests {
     public void ASwingBlocksSpellsAndASpellBlocksSwings() {
         var play = new Play();
         var el = play.Choose<Elementalist>(0);
+        // With no wand swap delay, only the spell's block holds the arm back.
+        el.WandSwapDownTime = 0f;
         // The swing is checked first, so a face button pressed in the same frame is lost.
         play.Hold("AttackRight_1");
         play.Hold("y_button_1");

@@ -83,8 +83,11 @@ public class PlayerJobTests {
         play.Step();
         Assert.True(el.arm.xWand.gameObject.activeSelf);
         Assert.False(el.arm.bWand.gameObject.activeSelf || el.arm.aWand.gameObject.activeSelf || el.arm.yWand.gameObject.activeSelf);
+        // The arm stays still for WandSwapDownTime after the swap, then aims.
         play.Hold("AttackRight_1");
-        play.Step(8);
+        play.Step(7);
+        Assert.True(Vector3.Angle(el.arm.transform.up, Vector3.right) > 45f);
+        play.Step(10);
         Assert.True(Vector3.Angle(el.arm.transform.up, Vector3.right) < 5f);
     }
 
@@ -94,7 +97,7 @@ public class PlayerJobTests {
         var el = play.Choose<Elementalist>(0);
         Denizen bear = play.arena.bear;
         play.Press("a_button_1");
-        play.Put(el, Play.Near(bear, -5f), 6);
+        play.Put(el, Play.Near(bear, -5f), 10);
         play.Hold("AttackForward_1");
         play.Step();
         Assert.True(el.GetComponent<Rigidbody>().velocity.z < -1f);
@@ -187,6 +190,16 @@ public class PlayerJobTests {
         Assert.Contains(Play.All<BulletScript>(), b => b.name == "WindSlash(Clone)");
         play.Step(10);
         Assert.True(bear.currentHP <= bear.maxHP - 15f, "bear HP " + bear.currentHP);
+        // With minSlash under one frame's turn, the arm still turns just that frame's turn, with
+        // a slash for each whole minSlash of it and one more if the banked angle fills.
+        pal.arm.minSlash = 4f;
+        Vector3 aim = pal.arm.transform.up;
+        BulletScript[] earlier = Play.All<BulletScript>();
+        play.Release("AttackForward_1");
+        play.Hold("AttackRight_1");
+        play.Step();
+        Assert.Equal(pal.arm.swingAlacrity * Time.deltaTime, Vector3.Angle(aim, pal.arm.transform.up), 1);
+        Assert.InRange(Play.All<BulletScript>().Except(earlier).Count(b => b.name == "WindSlash(Clone)"), 3, 4);
     }
 
     [Fact]
@@ -274,7 +287,12 @@ public class PlayerJobTests {
         // Summoned in front of a monster, the minions bite it for more than its ageing.
         Rammer rammer = play.arena.rammer;
         play.Put(em, Play.Near(rammer, -10f), 1);
-        foreach (string button in new[] { "a", "b", "x", "y" }) {
+        // A press within the last summon's cooldown summons nothing.
+        play.Press("a_button_1");
+        play.Press("b_button_1");
+        Assert.Single(Play.All<Denizen>(), d => d.name.StartsWith("Minion"));
+        play.Step(28);
+        foreach (string button in new[] { "b", "x", "y" }) {
             play.Press(button + "_button_1");
             play.Step(30);
         }
