@@ -36,6 +36,8 @@ public class GripController : MonoBehaviour {
 	{
 		tempSteppingStone = null;
 		float alignment = 0;
+		// Colliders destroyed or deactivated inside the trigger send no exit, so drop them first.
+		myOthers.RemoveAll(other => !other || !other.gameObject.activeInHierarchy);
 		foreach (Collider other in myOthers) {
 			float temp = 0;
 			if (other.CompareTag ("Planar")) {

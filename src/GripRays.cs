@@ -189,8 +189,8 @@ public class GripRays : MonoBehaviour {
 					} else {
 						Rigidbody rb = hit.collider.attachedRigidbody;
 						// The contact point's velocity on a moving body is its linear velocity
-						// plus its angular velocity crossed with the offset from rb.position.
-						contactPointVelocity = rb.velocity + Vector3.Cross(rb.angularVelocity, contactPoint - rb.position);
+						// plus its angular velocity crossed with the offset from its centre of mass.
+						contactPointVelocity = rb.velocity + Vector3.Cross(rb.angularVelocity, contactPoint - rb.worldCenterOfMass);
 					}
 				}
 			}

@@ -220,6 +220,8 @@ public class GripternateController : MonoBehaviour {
     public float Traction(Vector3 pushoff) //best alignment of a colliding object's normal to the mover's movement direction
     {
 		float alignment = 0;
+		// Colliders destroyed or deactivated inside the trigger send no exit, so drop them first.
+		myOthers.RemoveAll(other => !other || !other.gameObject.activeInHierarchy);
         foreach (Collider other in myOthers) {
             float temp = 0;
 			float heightGrounded = 0;

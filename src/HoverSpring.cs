@@ -13,8 +13,8 @@ public class HoverSpring : MonoBehaviour {
 	public float springK;
 	public LayerMask springOffOf;
 
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step, so the force doesn't depend on the frame rate
+	void FixedUpdate () {
 		Vector3 springDirectionGlobal = rb.transform.TransformVector(springDirection);
 		Debug.DrawRay (this.transform.position, springDirectionGlobal * springLength, Color.cyan);
 		RaycastHit hit;

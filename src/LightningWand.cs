@@ -36,12 +36,16 @@ public class LightningWand : Wand {
         nextReady = Mathf.Max(nextReady, Time.time - Time.deltaTime);
         while (nextReady < Time.time) {
             nextReady += reloadTime;
+            // A Ray keeps only the heading, so each segment's span is queued beside it.
             Queue<Ray> arcs = new Queue<Ray>();
+            Queue<float> spans = new Queue<float>();
             float thisArc = Random.Range(minArc, maxArc);
-            arcs.Enqueue(new Ray(transform.position + transform.up * 0f, transform.up*thisArc));
+            arcs.Enqueue(new Ray(transform.position + transform.up * 0f, transform.up));
+            spans.Enqueue(thisArc);
             int segments = 1;
             while (arcs.Count > 0 && segments <= maxSegments) {
                 Ray r = arcs.Dequeue();
+                float span = spans.Dequeue();
                 GameObject tempBeam = new GameObject();
                 tempBeam.layer = 14;
                 LineRenderer tempLR;
@@ -49,14 +53,14 @@ public class LightningWand : Wand {
                 tempLR.SetWidth(arcWidth, arcWidth);
                 tempLR.SetVertexCount(2);
                 tempLR.SetPosition(0, r.origin);
-                tempLR.SetPosition(1, r.origin+r.direction);
+                tempLR.SetPosition(1, r.origin+r.direction*span);
                 tempLR.material = arcMaterial;
                 Destroy(tempBeam, arcLinger);
                 RaycastHit hit;
                 if (Physics.Raycast(r.origin,
                                     r.direction,
                                     out hit,
-                                    r.direction.magnitude,
+                                    span,
                                     arcLayerMask)) {
                     // Example: dps 50, reloadTime 0.1, maxSegments 10 and strikeProportion 0.5
                     // give 1 damage per hit, so five hits per bolt add up to 50 per second.
@@ -64,12 +68,14 @@ public class LightningWand : Wand {
                 }
                 else {
                     // RotateTowards from identity caps the random turn at splitAngle degrees.
-                    arcs.Enqueue(new Ray(r.origin+r.direction, Quaternion.RotateTowards(Quaternion.identity, Random.rotationUniform,
-                        splitAngle)* r.direction * Random.Range(minArc, maxArc)/r.direction.magnitude));
+                    arcs.Enqueue(new Ray(r.origin+r.direction*span, Quaternion.RotateTowards(Quaternion.identity, Random.rotationUniform,
+                        splitAngle)* r.direction));
+                    spans.Enqueue(Random.Range(minArc, maxArc));
                     segments++;
                     if (Random.Range(0f, 1f) < splitProb) {
-                        arcs.Enqueue(new Ray(r.origin+r.direction, Quaternion.RotateTowards(Quaternion.identity, Random.rotationUniform,
-                            splitAngle)* r.direction * Random.Range(minArc, maxArc)/r.direction.magnitude));
+                        arcs.Enqueue(new Ray(r.origin+r.direction*span, Quaternion.RotateTowards(Quaternion.identity, Random.rotationUniform,
+                            splitAngle)* r.direction));
+                        spans.Enqueue(Random.Range(minArc, maxArc));
                         segments++;
                     }
                 }

@@ -17,6 +17,8 @@ namespace UnityEngine {
         Quaternion? turnedTo;
 
         public Vector3 position => transform.position;
+        // Bodies here turn about their pivot.
+        public Vector3 worldCenterOfMass => position;
         public Quaternion rotation {
             get => transform.rotation;
             set => transform.rotation = value;
