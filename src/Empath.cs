@@ -86,7 +86,7 @@ public class Empath : PlayerScript {
 		if (myMinions.Count >= maxMinions)
 			return;
 
-		GameObject aMinion = (GameObject)Instantiate(minion, minion.transform.position, minion.transform.rotation);
+		GameObject aMinion = Instantiate(minion, minion.transform.position, minion.transform.rotation);
 		// The clone has no parent, so copying lossyScale into localScale keeps the template's
 		// world size.
 		aMinion.transform.localScale = minion.transform.lossyScale;

@@ -29,7 +29,7 @@ public class FireWand: Wand {
 		nextReady = Mathf.Max (nextReady, Time.time - Time.deltaTime);
 		while (nextReady < Time.time) {
 			nextReady += reloadTime;
-			GameObject fireball = (GameObject)Instantiate(myBullet, myBullet.transform.position, myBullet.transform.rotation);
+			GameObject fireball = Instantiate(myBullet, myBullet.transform.position, myBullet.transform.rotation);
 			fireball.transform.localScale = myBullet.transform.lossyScale;
 			fireball.SetActive(true);
 			fireball.AddComponent<Rigidbody>();

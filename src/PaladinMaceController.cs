@@ -26,7 +26,7 @@ public class PaladinMaceController : WeaponController {
         if (other.gameObject.layer == 10 && Time.time >= lastThunderclap + thunderclapCooldown) {
             lastThunderclap = Time.time;
             // The thunderclap spawns at the template's own position, not at the mace.
-            GameObject myThunderclap = (GameObject) Instantiate(thunderclap, thunderclap.transform.position, Quaternion.identity);
+            GameObject myThunderclap = Instantiate(thunderclap, thunderclap.transform.position, Quaternion.identity);
             Thunderclap tc = myThunderclap.GetComponent<Thunderclap>();
             tc.startTime = Time.time;
             myThunderclap.SetActive(true);

@@ -20,7 +20,7 @@ public class PaladinSwordController : WeaponController {
 
     public void Swing(Vector3 newOrientation) {
         prevOrientation = newOrientation;
-        GameObject newSlash = (GameObject) Instantiate(myWindSlash, myWindSlash.transform.position, myWindSlash.transform.rotation);
+        GameObject newSlash = Instantiate(myWindSlash, myWindSlash.transform.position, myWindSlash.transform.rotation);
         // Copying lossyScale keeps the clone's world size equal to the template's.
         newSlash.transform.localScale = myWindSlash.transform.lossyScale;
         newSlash.SetActive(true);

@@ -36,7 +36,7 @@ public class PlayerOverscript : MonoBehaviour {
     public void SelectCharacter(int selectionIndex) {
         myCanvas.SetActive(false);
         // The index overload picks from myCharacters and does not set team or enemies.
-        GameObject pc = (GameObject) Instantiate(myCharacters[selectionIndex], myPlatform.transform.position + Vector3.up*bounce, Quaternion.identity);
+        GameObject pc = Instantiate(myCharacters[selectionIndex], myPlatform.transform.position + Vector3.up*bounce, Quaternion.identity);
         pc.transform.parent = transform;
         pc.layer = 11;
         PlayerScript ps = pc.GetComponent<PlayerScript>();
@@ -50,7 +50,7 @@ public class PlayerOverscript : MonoBehaviour {
 
     public void SelectCharacter(GameObject pcPrefab) {
         myCanvas.SetActive(false);
-        GameObject pc = (GameObject) Instantiate(pcPrefab, myPlatform.transform.position + Vector3.up*bounce, Quaternion.identity);
+        GameObject pc = Instantiate(pcPrefab, myPlatform.transform.position + Vector3.up*bounce, Quaternion.identity);
         // The character is inactive while its PlayerScript is configured, so it comes back with
         // AxesSuffix, po, deathFloor and teams already set.
         pc.SetActive(false);

@@ -45,7 +45,7 @@ public class Queen : Denizen {
 	}
 
 	private void Birth () {
-		GameObject child = Instantiate (myDrone, myDrone.transform.position, myDrone.transform.rotation) as GameObject;
+		GameObject child = Instantiate (myDrone, myDrone.transform.position, myDrone.transform.rotation);
 		child.transform.localScale = myDrone.transform.lossyScale;
 		child.SetActive (true);
 		Rigidbody childR = child.GetComponent<Rigidbody> ();

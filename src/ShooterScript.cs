@@ -26,7 +26,7 @@ public class ShooterScript : MonoBehaviour
             lastShot = Time.time;
             // The template's own world position is used as an offset in this object's frame,
             // rotated but not scaled, and added to this object's position.
-            GameObject currentBullet = Instantiate(myBullet, transform.position + transform.TransformDirection(myBullet.transform.position), transform.rotation) as GameObject;
+            GameObject currentBullet = Instantiate(myBullet, transform.position + transform.TransformDirection(myBullet.transform.position), transform.rotation);
             currentBullet.SetActive(true);
             currentBullet.GetComponentInChildren<Rigidbody>().velocity = transform.TransformDirection(Vector3.forward*shotVelocity);
             currentBullet.GetComponentInChildren<BulletScript>().myDamage = new Damage(1, Damage.blunt);

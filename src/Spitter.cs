@@ -39,7 +39,7 @@ public class Spitter : Denizen
         }
     }
     private void Shoot() {
-        GameObject child = Instantiate(myBullet, myBullet.transform.position, myBullet.transform.rotation) as GameObject;
+        GameObject child = Instantiate(myBullet, myBullet.transform.position, myBullet.transform.rotation);
         child.transform.localScale = myBullet.transform.lossyScale;
         child.SetActive(true);
         child.AddComponent<Rigidbody>();

@@ -16,7 +16,7 @@ namespace Assets {
         private Rigidbody sorb;
         // Use this for initialization
         public virtual void OnEnable() {
-            if ((bool)team) {
+            if (team) {
                 team.InitializePosition(transform, out teamX, out teamZ);
             }
             sorb = GetComponent<Rigidbody>();
@@ -24,13 +24,13 @@ namespace Assets {
 
         // Update is called once per frame
         public virtual void Update() {
-            if ((bool)team && (bool)sorb && !sorb.IsSleeping()) {
+            if (team && sorb && !sorb.IsSleeping()) {
                 team.UpdatePosition(transform, ref teamX, ref teamZ);
             }
         }
 
         public virtual void OnDisable() {
-            if ((bool)team) {
+            if (team) {
                 team.RemovePosition(transform, teamX, teamZ);
             }
         }
