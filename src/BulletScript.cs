@@ -25,8 +25,7 @@ public class BulletScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 expasionChange = expansionTerm * Time.deltaTime;
-		transform.localScale += expasionChange;
+		transform.localScale += expansionTerm * Time.deltaTime;
 	}
 
 	void OnTriggerEnter(Collider other) {

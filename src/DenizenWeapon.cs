@@ -16,9 +16,7 @@ public class DenizenWeapon : MonoBehaviour {
 	
 	public virtual void OnTriggerEnter(Collider other){
 		bool claimed = false;
-		Vector3 repulsorGlobal;
-		Vector3 repulsorLocal = transform.up;
-		repulsorGlobal = repulsorLocal.normalized * repulsion;
+		Vector3 repulsorGlobal = transform.up.normalized * repulsion;
 		// Checks whether the other object's layer bit is set in the mask.
 		if((1 << other.gameObject.layer & lm) != 0){
 			if(other.attachedRigidbody != null){

@@ -194,8 +194,7 @@ public class GripternateController : MonoBehaviour {
 		float alignment = 0;
 
 		// The mask has every bit set except bit 9, so the casts skip only layer 9.
-		int layerMask = 1 << 9;
-		layerMask = ~layerMask;
+		int layerMask = ~(1 << 9);
 		foreach (Vector3 ray in myRays) {
 			// The reach of myScanDistance + myRadius measures the scan from the mover's surface,
 			// and every hit along each ray is scored.
@@ -229,11 +228,10 @@ public class GripternateController : MonoBehaviour {
             if (other.CompareTag("Planar")) {
                 Vector3 normalish = trans.up;
 				temp = Vector3.Dot(normalish.normalized, pushoff.normalized);
-				Vector3 toMe = trans.up;
 				// For a planar collider, heightGrounded is the signed distance of this centre
 				// above the plane through the collider's pivot, and it is negative below that
 				// plane.
-				heightGrounded = Vector3.Dot(toMe.normalized, transform.position - trans.position); //the distance above and below the surface
+				heightGrounded = Vector3.Dot(normalish.normalized, transform.position - trans.position); //the distance above and below the surface
             }
             else {
 				Vector3 toMe = transform.position - trans.position;

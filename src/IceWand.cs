@@ -33,8 +33,7 @@ public class IceWand : Wand {
                             beamLayerMask)) {
             GameObject tempBeam = new GameObject();
             tempBeam.layer = 14;
-            LineRenderer tempLR;
-            tempLR = tempBeam.AddComponent<LineRenderer>();
+            LineRenderer tempLR = tempBeam.AddComponent<LineRenderer>();
             tempLR.SetWidth(beamWidth, beamWidth);
             tempLR.SetVertexCount(2);
             tempLR.SetPosition(0, r.origin);
@@ -66,8 +65,7 @@ public class IceWand : Wand {
         else {
             GameObject tempBeam = new GameObject();
             tempBeam.layer = 14;
-            LineRenderer tempLR;
-            tempLR = tempBeam.AddComponent<LineRenderer>();
+            LineRenderer tempLR = tempBeam.AddComponent<LineRenderer>();
             tempLR.SetWidth(beamWidth, beamWidth);
             tempLR.SetVertexCount(2);
             tempLR.SetPosition(0, r.origin);

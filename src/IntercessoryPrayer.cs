@@ -122,14 +122,12 @@ public class IntercessoryPrayer : Prayer {
     void ExecuteArc(bool stillQueueing) {
         Ray thisArc = arcs.Dequeue();
         Vector3 randomUnitVector = Random.onUnitSphere;
-        float deltaAngle = Vector3.Angle(thisArc.direction, randomUnitVector);
         // Each arc is jittered when dequeued, so sibling children that start along the same
         // forward direction diverge.
         thisArc.direction = Vector3.Slerp(thisArc.direction, randomUnitVector, sprayRadiusAngle/180f);
         GameObject tempBeam = new GameObject();
         tempBeam.layer = 14;
-        LineRenderer tempLR;
-        tempLR = tempBeam.AddComponent<LineRenderer>();
+        LineRenderer tempLR = tempBeam.AddComponent<LineRenderer>();
         tempLR.SetWidth(arcWidth, arcWidth);
         tempLR.SetVertexCount(2);
         tempLR.SetPosition(0, thisArc.origin);

@@ -33,13 +33,13 @@ public class LifeBar : MonoBehaviour {
         else if (fzero > 0.5f) {
             // Above half, red rises as health falls, so 0.75 gives (0.5, 1, 0). At or below half,
             // green is fzero/2, so 0.4 gives (1, 0.2, 0); green drops from 1 to 0.25 at 0.5.
-            r = 1.0f*(2.0f-2.0f*fzero);
+            r = 2.0f-2.0f*fzero;
             g = 1.0f;
             b = 0.0f;
         }
         else {
             r = 1.0f;
-            g = 1.0f*(fzero/2.0f);
+            g = fzero/2.0f;
             b = 0.0f;
         }
         var color = new Color(r, g, b, 1.0f);

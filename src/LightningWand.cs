@@ -40,7 +40,7 @@ public class LightningWand : Wand {
             Queue<Ray> arcs = new Queue<Ray>();
             Queue<float> spans = new Queue<float>();
             float thisArc = Random.Range(minArc, maxArc);
-            arcs.Enqueue(new Ray(transform.position + transform.up * 0f, transform.up));
+            arcs.Enqueue(new Ray(transform.position, transform.up));
             spans.Enqueue(thisArc);
             int segments = 1;
             while (arcs.Count > 0 && segments <= maxSegments) {
@@ -48,8 +48,7 @@ public class LightningWand : Wand {
                 float span = spans.Dequeue();
                 GameObject tempBeam = new GameObject();
                 tempBeam.layer = 14;
-                LineRenderer tempLR;
-                tempLR = tempBeam.AddComponent<LineRenderer>();
+                LineRenderer tempLR = tempBeam.AddComponent<LineRenderer>();
                 tempLR.SetWidth(arcWidth, arcWidth);
                 tempLR.SetVertexCount(2);
                 tempLR.SetPosition(0, r.origin);

@@ -44,7 +44,7 @@ public class Mobility : MonoBehaviour {
         }
         // Subtracting Physics.gravity adds an upward term; with no input and default gravity,
         // target_force is (0, 9.81, 0).
-        target_force = (target_force)*rb.mass - Physics.gravity;
+        target_force = target_force*rb.mass - Physics.gravity;
         Vector3 gripPush = target_force;
         gripPush.Scale(Vector3.right+Vector3.forward);
         Collider hit = null;

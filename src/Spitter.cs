@@ -25,7 +25,7 @@ public class Spitter : Denizen
     {
         damage = new Damage(dph, Damage.hot);
         lastShot = Time.time;
-        spinCW = Random.value < .5 ? true : false;
+        spinCW = Random.value < .5;
         base.Start();
     }
 

@@ -122,12 +122,11 @@ public class Team : MonoBehaviour {
         }
         return nearest;
     }
-    private Vector3 dv;
     private void ransack(int x, int z, Vector3 p, ref Transform t, ref float rsq) {
         if (x < 0 || z < 0 || x >= xLength || z >= zLength) { return; }
         foreach (Transform qq in roster[x, z]) {
             if (qq == null) { continue; }
-            dv = qq.position - p;
+            Vector3 dv = qq.position - p;
             if (dv.sqrMagnitude < rsq) {
                 t = qq;
                 rsq = dv.sqrMagnitude;

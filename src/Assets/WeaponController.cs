@@ -14,9 +14,7 @@ namespace Assets {
         public GameObject myContainer;
         public Vector3 prevOrientation;
         virtual public void OnTriggerEnter(Collider other) {
-            Vector3 repulsiveForce;
-            Vector3 newForward = transform.up;
-            repulsiveForce = repulsion * newForward.normalized;
+            Vector3 repulsiveForce = repulsion * transform.up.normalized;
             if (other.gameObject.layer != 13 && other.gameObject.layer != 14) {
                 if (other.attachedRigidbody != null) {
                     other.attachedRigidbody.AddForce(repulsiveForce, ForceMode.Impulse);
