@@ -71,10 +71,10 @@ public class CameraController : MonoBehaviour {
 			// A max magnitude change of 0 keeps the length. A negative pitchDelta turns the offset
 			// away from straight up.
 			Vector3 rotatedOffset = Vector3.RotateTowards(offset, Vector3.up, pitchDelta, 0);
-			float deltaTheta = Vector3.Angle(Vector3.up, rotatedOffset);
+			float angleFromUp = Vector3.Angle(Vector3.up, rotatedOffset);
 			// The step applies only if the new angle from vertical stays strictly between
 			// minCamPitch and maxCamPitch degrees; otherwise it is dropped.
-			if(deltaTheta > minCamPitch && deltaTheta < maxCamPitch){
+			if(angleFromUp > minCamPitch && angleFromUp < maxCamPitch){
 				offset = rotatedOffset;
 				this.transform.rotation = Quaternion.LookRotation(-offset, Vector3.up);
 			}

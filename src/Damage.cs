@@ -31,7 +31,7 @@ public class Damage {
 	private static int mech = sharp + pointy + blunt + hot + cold + corrosive + loud + electric;
 	private static int aetherpotent = holy + mental + necrotic;
 	private static int zombiebane = hot + holy;
-	private static int zombienomral = sharp + pointy + blunt + corrosive;
+	private static int zombienormal = sharp + pointy + blunt + corrosive;
 	private static int zombaid = necrotic + electric;
 	/// <summary>
 	/// A type of zero has no bits set, so it scores 0 in every asX method.
@@ -81,7 +81,7 @@ public class Damage {
 	public float asZombie(){
 		// The result can be negative. Necrotic alone gives minus the amount, which HitMe subtracts
 		// from HP as healing.
-		return myAmount * (TypeCount (myType & zombienomral) + 2 * TypeCount (myType & zombiebane) - TypeCount (myType & zombaid));
+		return myAmount * (TypeCount (myType & zombienormal) + 2 * TypeCount (myType & zombiebane) - TypeCount (myType & zombaid));
 	}
 
 	public float asReptile(){

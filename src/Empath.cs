@@ -86,17 +86,17 @@ public class Empath : PlayerScript {
 		if (myMinions.Count >= maxMinions)
 			return;
 
-		GameObject aMinion = Instantiate(minion, minion.transform.position, minion.transform.rotation);
+		GameObject newMinion = Instantiate(minion, minion.transform.position, minion.transform.rotation);
 		// The clone has no parent, so copying lossyScale into localScale keeps the template's
 		// world size.
-		aMinion.transform.localScale = minion.transform.lossyScale;
-		Denizen aMinionCript = aMinion.GetComponent<Denizen>();
-		aMinionCript.team = team;
-		aMinionCript.enemy = enemies;
-		aMinion.SetActive(true);
-		myMinions.Add(aMinionCript);
+		newMinion.transform.localScale = minion.transform.lossyScale;
+		Denizen newMinionScript = newMinion.GetComponent<Denizen>();
+		newMinionScript.team = team;
+		newMinionScript.enemy = enemies;
+		newMinion.SetActive(true);
+		myMinions.Add(newMinionScript);
 
-		Rigidbody rb = aMinion.GetComponent<Rigidbody>();
+		Rigidbody rb = newMinion.GetComponent<Rigidbody>();
 		Transform skinXfrm = skin.transform;
 		rb.rotation = skinXfrm.rotation;
 		// chuckVelocity is in the skin's local space: (0, 2, 5) throws the minion 5 forward and 2

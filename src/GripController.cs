@@ -32,9 +32,9 @@ public class GripController : MonoBehaviour {
 		return myOthers.Count;
 	}
 
-	public float Traction(Vector3 pushoff, out Collider tempSteppingStone) //best alignment of a colliding object's normal to the mover's movement direction
+	public float Traction(Vector3 pushoff, out Collider steppingStone) //best alignment of a colliding object's normal to the mover's movement direction
 	{
-		tempSteppingStone = null;
+		steppingStone = null;
 		float alignment = 0;
 		// Colliders destroyed or deactivated inside the trigger send no exit, so drop them first.
 		myOthers.RemoveAll(other => !other || !other.gameObject.activeInHierarchy);
@@ -50,7 +50,7 @@ public class GripController : MonoBehaviour {
 			// faces the push, Traction returns 0 and a null collider.
 			if (temp > alignment) {
 				alignment = temp;
-				tempSteppingStone = other;
+				steppingStone = other;
 			}
 
 		}

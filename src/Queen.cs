@@ -27,13 +27,13 @@ public class Queen : Denizen {
 		base.Update ();
 		if (attacking && lastBirth + birthingPeriod <= Time.time) {
 			List<GameObject> defunct = new List<GameObject>();
-			foreach(GameObject MI in activeDrones) {
-				if (MI == null || !MI.activeSelf) {
-					defunct.Add(MI);
+			foreach(GameObject drone in activeDrones) {
+				if (drone == null || !drone.activeSelf) {
+					defunct.Add(drone);
 				}
 			}
-			foreach(GameObject DM in defunct) {
-				activeDrones.Remove(DM);
+			foreach(GameObject drone in defunct) {
+				activeDrones.Remove(drone);
 			}
 			// The timer resets even when the queen is at the cap, so the next attempt always waits
 			// a full birthingPeriod.

@@ -21,8 +21,8 @@ public class SkinController : MonoBehaviour
         }
     }
     public void SetLifeBars(float fn) {
-        foreach (LifeBar LB in lifebars) {
-            LB.SetLifeBars(fn);
+        foreach (LifeBar lifeBar in lifebars) {
+            lifeBar.SetLifeBars(fn);
         }
     }
 }

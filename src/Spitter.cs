@@ -50,10 +50,10 @@ public class Spitter : Denizen
         childR.angularVelocity = child.transform.forward * myBulletSpin * (spinCW ? 1 : -1);
         childR.drag = myBulletDrag;
         childR.useGravity = false;
-        BulletScript childD = child.GetComponent<BulletScript>();
+        BulletScript childBullet = child.GetComponent<BulletScript>();
         // The bullet's damage comes from myNature, not from the damage field built in Start.
-        childD.myDamage = myNature.myDamage();
-        childD.progenitor = rb.GetComponent<Collider>();
+        childBullet.myDamage = myNature.myDamage();
+        childBullet.progenitor = rb.GetComponent<Collider>();
         Destroy(child, myBulletLife);
     }
 }

@@ -122,13 +122,13 @@ public class Team : MonoBehaviour {
         }
         return nearest;
     }
-    private void ransack(int x, int z, Vector3 p, ref Transform t, ref float rsq) {
+    private void ransack(int x, int z, Vector3 p, ref Transform nearest, ref float rsq) {
         if (x < 0 || z < 0 || x >= xLength || z >= zLength) { return; }
-        foreach (Transform qq in roster[x, z]) {
-            if (qq == null) { continue; }
-            Vector3 dv = qq.position - p;
+        foreach (Transform member in roster[x, z]) {
+            if (member == null) { continue; }
+            Vector3 dv = member.position - p;
             if (dv.sqrMagnitude < rsq) {
-                t = qq;
+                nearest = member;
                 rsq = dv.sqrMagnitude;
             }
         }

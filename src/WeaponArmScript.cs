@@ -24,9 +24,9 @@ public class WeaponArmScript : MonoBehaviour {
         AxesSuffix = myMe.AxesSuffix;
 		rb = GetComponentInParent<Rigidbody>();
 		myWeapons = new Queue<WeaponController>();
-		foreach(WeaponController WC in GetComponentsInChildren<WeaponController>()) {
-			myWeapons.Enqueue(WC);
-			WC.myContainer.SetActive(false);
+		foreach(WeaponController weapon in GetComponentsInChildren<WeaponController>()) {
+			myWeapons.Enqueue(weapon);
+			weapon.myContainer.SetActive(false);
 		}
 		// The current weapon is held outside the queue, which holds only the inactive ones;
 		// Dequeue throws if there are no child weapons.
@@ -66,11 +66,11 @@ public class WeaponArmScript : MonoBehaviour {
                 myWeapon.SendMessage("Swing", desiredAim, SendMessageOptions.DontRequireReceiver);
             }
             Quaternion fullerSlash = Quaternion.FromToRotation(transform.up, desiredAim);
-            float Angleslashed = Vector3.Angle(desiredAim, transform.up);
+            float angleSlashed = Vector3.Angle(desiredAim, transform.up);
             // A turn larger than minSwing is completed and banked. For example, with minSlash 30,
             // turns of 12 degrees bank 12, 24, then 36, which sends one message and leaves 6.
-            if(Angleslashed > minSwing) {
-                bankedSlash += Angleslashed;
+            if(angleSlashed > minSwing) {
+                bankedSlash += angleSlashed;
                 transform.rotation = Quaternion.Slerp(transform.rotation, fullerSlash * transform.rotation, 1f);
                 if(bankedSlash >= minSlash) {
                     bankedSlash -= minSlash;
