@@ -1,5 +1,4 @@
-// One test a creature or prop job (shared/JOBS.md, jobs 19 to 32), through the scene that Arena
-// builds.
+// One test a creature or prop job, through the scene that Arena builds.
 using System;
 using System.IO;
 using System.Linq;

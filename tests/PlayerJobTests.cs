@@ -1,4 +1,4 @@
-// One test a player job (shared/JOBS.md, jobs 1 to 18), through the scene that Arena builds.
+// One test a player job, through the scene that Arena builds.
 using System.Linq;
 using UnityEngine;
 using Assets;
