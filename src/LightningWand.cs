@@ -39,9 +39,8 @@ public class LightningWand : Wand {
             // A Ray keeps only the heading, so each segment's span is queued beside it.
             Queue<Ray> arcs = new Queue<Ray>();
             Queue<float> spans = new Queue<float>();
-            float thisArc = Random.Range(minArc, maxArc);
             arcs.Enqueue(new Ray(transform.position, transform.up));
-            spans.Enqueue(thisArc);
+            spans.Enqueue(Random.Range(minArc, maxArc));
             int segments = 1;
             while (arcs.Count > 0 && segments <= maxSegments) {
                 Ray r = arcs.Dequeue();
